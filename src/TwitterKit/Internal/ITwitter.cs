@@ -1,0 +1,22 @@
+using TwitterKit.Unity;
+
+namespace TwitterKit.Internal
+{
+    internal interface ITwitter
+    {
+        void Init(string consumerKey, string consumerSecret);
+
+        void LogIn();
+
+        void LogOut();
+
+        TwitterSession Session();
+
+        /// <summary>
+        /// RequestEmail and Compose both take a TwitterSession, the type that Session returns.
+        /// </summary>
+        void RequestEmail(TwitterSession session);
+
+        void Compose(TwitterSession session, string imageUri, string text, string[] hashtags);
+    }
+}
