@@ -38,7 +38,7 @@ namespace UnityGame.App
             
             streamStatus
                 // タイトル
-                .Where(s => s == GameStatus.None || s == GameStatus.Top)
+                .Where(s => s == GameStatus.Init || s == GameStatus.Top)
                 .Subscribe(_ => {
                     // カメラの位置をトップ用に変更
                     SetCamera(_CameraTop);

@@ -35,7 +35,7 @@ namespace UnityGame.App
         }
         private void Start()
         {
-            IObservable<GameStatus> streamStatus = GameController.Instance.StreamStatus;
+            UniRx.IObservable<GameStatus> streamStatus = GameController.Instance.StreamStatus;
 
             // The first tap flips this, so the first leg sent is Right.
             LegType act = LegType.Left;
@@ -117,7 +117,7 @@ namespace UnityGame.App
                 r.simulated = false;
             });
 
-            IObservable<bool> streamPause = GameController.Instance.StreamPause;
+            UniRx.IObservable<bool> streamPause = GameController.Instance.StreamPause;
 
             // Pause input only matters during play. Pausing clears the tap handler and unpausing
             // installs it again.
@@ -132,7 +132,7 @@ namespace UnityGame.App
             }).AddTo(gameObject);
         }
 
-        public IObservable<LegType> OnActionLeg()
+        public UniRx.IObservable<LegType> OnActionLeg()
         {
             return _StreamActLeg;
         }

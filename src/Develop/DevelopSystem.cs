@@ -65,7 +65,7 @@ namespace UnityGame.Develop
         {
         }
 
-        public IObservable<int> GetEventChangeValue(ContentId id)
+        public UniRx.IObservable<int> GetEventChangeValue(ContentId id)
         {
             return _DebugSetting[(int)id].StreamChangeValue;
         }

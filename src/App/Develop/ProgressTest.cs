@@ -19,7 +19,7 @@ namespace UnityGame.App.Develop
         private void Start()
         {
             var game = Singleton<GameController>.Instance;
-            IObservable<GameStatus> streamStatus = game.StreamStatus;
+            UniRx.IObservable<GameStatus> streamStatus = game.StreamStatus;
 
             streamStatus.Where(s => s == GameStatus.Top).Subscribe(_ =>
             {

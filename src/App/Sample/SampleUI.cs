@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UniRx;
 using UnityGame.Core;
-using UnityGame.Sound;
 using UnityGame.Touch;
 using UnityGame.Utility;
 
@@ -86,7 +85,7 @@ namespace UnityGame.App.Sample
 		public void OnClickTestPooler()
 		{
 			// The effect is placed at local origin under this object's transform.
-			var obj = EffectManager
+			EffectManager
 				.Instance
 				.Activate (EffectType.SampleParticle, Vector3.zero, this.transform);
 		}

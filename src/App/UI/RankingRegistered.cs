@@ -3,6 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityGame.Core;
 using UnityGame.Core.UI;
+using UnityGame.Ad;
 
 namespace UnityGame.App.UI
 {

@@ -98,9 +98,9 @@ namespace UnityGame.App.UI
         private void SetPage(int page)
         {
             // Texts are laid out in pairs per page, so the enum order matters: page 3 reads
-            // ReviewText1 + 4 and ReviewText2 + 4.
-            _TextTitle.text = TextData.InGame(TextData.TextInGame.ReviewText1 + (2 * (page - 1)));
-            _TextComment.text = TextData.InGame(TextData.TextInGame.ReviewText2 + (2 * (page - 1)));
+            // ReviewPage1 + 4 and ReviewPage1Comment + 4.
+            _TextTitle.text = TextData.InGame(TextData.TextInGame.ReviewPage1 + (2 * (page - 1)));
+            _TextComment.text = TextData.InGame(TextData.TextInGame.ReviewPage1Comment + (2 * (page - 1)));
 
             // All buttons are hidden first and each page re-enables its own; Buttons needs at
             // least six entries.

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using UnityGame.App.UI;
 using UnityGame.Core;
 using UnityGame.Core.UI;
-using static DataCharacter;
+using static UnityGame.App.DataCharacter;
 
 namespace UnityGame.App.UI
 {
