@@ -13,6 +13,7 @@ namespace UnityGame.Scenes
 		public static readonly SceneDef[] Scenes =
 		{
 			new SceneDef("Init", InitScene.Build),
+			new SceneDef("Game", GameScene.Build),
 		};
 	}
 }

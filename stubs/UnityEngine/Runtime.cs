@@ -163,8 +163,31 @@ namespace UnityEngine
         {
             var f = Serialization.Fields(target.GetType()).FirstOrDefault(x => x.Name == field)
                 ?? throw new ArgumentException($"{target.GetType().Name} has no serialized field {field}");
-            f.SetValue(target, value);
+            f.SetValue(target, Convert(value, f.FieldType));
             return target;
+        }
+
+        /// <summary>Lists from any sequence, numbers across types, and a [Serializable] class from an object whose properties name its fields.</summary>
+        static object Convert(object v, Type t)
+        {
+            if (v == null || t.IsInstanceOfType(v)) return v;
+            if (t.IsPrimitive) return System.Convert.ChangeType(v, t);
+            if (v is System.Collections.IEnumerable seq && !(v is string))
+            {
+                var el = t.IsArray ? t.GetElementType() : t.GetGenericArguments()[0];
+                var items = seq.Cast<object>().Select(x => Convert(x, el)).ToList();
+                if (t.IsArray) { var arr = Array.CreateInstance(el, items.Count); for (int i = 0; i < items.Count; i++) arr.SetValue(items[i], i); return arr; }
+                var list = (System.Collections.IList)Activator.CreateInstance(t);
+                foreach (var x in items) list.Add(x);
+                return list;
+            }
+            var obj = Activator.CreateInstance(t, true);
+            foreach (var p in v.GetType().GetProperties())
+            {
+                var f = Serialization.Fields(t).FirstOrDefault(x => x.Name == p.Name) ?? throw new ArgumentException($"{t.Name} has no serialized field {p.Name}");
+                f.SetValue(obj, Convert(p.GetValue(v), f.FieldType));
+            }
+            return obj;
         }
     }
 
