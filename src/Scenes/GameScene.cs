@@ -171,7 +171,7 @@ namespace UnityGame.Scenes
 
 			var title = Node("TitleDoll", null, typeof(SpriteRenderer), typeof(Rigidbody2D), typeof(HingeJoint2D), typeof(DollPendulum));
 			title.transform.position = new Vector3(0, 6, 0);
-			title.GetComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Static;
+			title.GetComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
 			title.GetComponent<HingeJoint2D>().motor = new JointMotor2D { motorSpeed = 100, maxMotorTorque = 1000 };
 
 			var lightning = Node("EffectLightning", null, typeof(EffectLightning));
@@ -192,6 +192,7 @@ namespace UnityGame.Scenes
 		{
 			var go = Node(name, null, new[] { typeof(UnityEngine.Canvas), typeof(CanvasScaler), typeof(CanvasAspectSetter) }.Concat(more).ToArray());
 			go.GetComponent<CanvasScaler>().referenceResolution = new Vector2(1080, 1920);
+			go.GetComponent<CanvasScaler>().matchWidthOrHeight = 1;
 			return go.transform;
 		}
 
