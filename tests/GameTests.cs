@@ -121,21 +121,6 @@ namespace Tests
             Assert.True(rigid.velocity.y > before + 1.5f);
         }
 
-        /// <summary>Taps, then waits for the fall onto the Dead collider.</summary>
-        protected static int Fall(int taps = 2) => Fall(taps, out _);
-
-        protected static int Fall(int taps, out Vector2 at)
-        {
-            int overs = 0;
-            var pos = Vector2.zero;
-            var sub = UniRx.ObservableExtensions.Subscribe(Game.StreamStatus, s => { if (s == GameStatus.GameOver) { overs++; pos = Body.position; } });
-            Taps(taps);
-            Assert.True(Until(() => overs > 0));
-            sub.Dispose();
-            at = pos;
-            return Game.Score;
-        }
-
         [Fact]
         public void FallingEndsTheRunOnceSavesTheRecordAndOpensGameOverLater()
         {

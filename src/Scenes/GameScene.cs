@@ -68,8 +68,8 @@ namespace UnityGame.Scenes
 		}
 
 		/// <summary>
-		/// 人形のプレハブ: the root is the Player; the body carries the physics and the legs ride on it,
-		/// hinged to it.
+		/// 人形のプレハブ: the root is the Player; the body carries the physics and the legs ride on it
+		/// without gravity of their own, hinged to it.
 		/// </summary>
 		public static GameObject Doll(string name, DataDoll data)
 		{
@@ -90,7 +90,7 @@ namespace UnityGame.Scenes
 				leg.transform.localPosition = new Vector3(x, -1f, 0f);
 				leg.GetComponent<SpriteRenderer>().sprite = Blank(name + " leg", 30, 100);
 				leg.GetComponent<BoxCollider2D>().size = new Vector2(0.3f, 1f);
-				leg.GetComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
+				leg.GetComponent<Rigidbody2D>().gravityScale = 0;
 				var hinge = leg.GetComponent<HingeJoint2D>();
 				hinge.connectedBody = body.GetComponent<Rigidbody2D>();
 				hinge.useLimits = true;
@@ -283,6 +283,7 @@ namespace UnityGame.Scenes
 			var input = Ui("InputField", reg, 0, 100, typeof(Image), typeof(InputField)).GetComponent<InputField>();
 			Say("Placeholder", input.transform, TextId.RankingName);
 			var send = Btn("ButtonDecide", reg, TextId.RankingSend, 0, -200);
+			send.interactable = false;
 			send.gameObject.AddComponent<ButtonText>().Set("_Text", send.GetComponentInChildren<Text>(true)).Set("_Button", send);
 			registered.Set("_PlayRecorder", recorder).Set("_InputField", input).Set("_TextRank", rank).Set("_BtnSend", send);
 

@@ -23,20 +23,19 @@ namespace GoogleMobileAds.Api
     public class AdFailedToLoadEventArgs : EventArgs { public string Message { get; set; } }
     public class CustomNativeEventArgs : EventArgs { }
 
-    /// <summary>Stand-in settings: how many of the next loads fail (a test sets it).</summary>
+    /// <summary>Stand-in settings: the ad unit whose loads fail (a test sets it).</summary>
     public static class AdStandIn
     {
-        public static int FailLoads { get; set; }
-        static AdStandIn() { PlayerLoop.Reset += () => FailLoads = 0; }
+        public static string FailingUnit { get; set; }
+        static AdStandIn() { PlayerLoop.Reset += () => FailingUnit = null; }
 
         /// <summary>Answers a load on the next frame.</summary>
-        internal static void Load(string what, Action loaded, Action<AdFailedToLoadEventArgs> failed) =>
+        internal static void Load(string unit, Action loaded, Action<AdFailedToLoadEventArgs> failed) =>
             PlayerLoop.NextFrame(() =>
             {
-                if (FailLoads > 0)
+                if (unit == FailingUnit)
                 {
-                    FailLoads--;
-                    Player.Print($"[ads] {what}: load failed");
+                    Player.Print($"[ads] {unit}: load failed");
                     failed(new AdFailedToLoadEventArgs { Message = "No fill" });
                 }
                 else loaded();

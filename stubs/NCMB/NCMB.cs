@@ -98,7 +98,14 @@ namespace NCMB
             {
                 object v = kv.Value;
                 if (_Increments.TryGetValue(kv.Key, out var inc)) v = Convert.ToInt64(NCMBStandIn.Value(row[kv.Key]) ?? 0L) + inc;
-                row[kv.Key] = JsonValue.Create(v);
+                row[kv.Key] = v switch
+                {
+                    null => null,
+                    string str => JsonValue.Create(str),
+                    bool b => JsonValue.Create(b),
+                    float or double => JsonValue.Create(Convert.ToDouble(v)),
+                    _ => JsonValue.Create(Convert.ToInt64(v)),
+                };
             }
             _Increments.Clear();
             NCMBStandIn.Store(db);

@@ -56,6 +56,7 @@ namespace UnityEngine
         internal void Integrate(float dt)
         {
             if (m_BodyType == RigidbodyType2D.Static) { velocity = Vector2.zero; angularVelocity = 0f; return; }
+            if (m_BodyType == RigidbodyType2D.Kinematic && velocity == Vector2.zero && angularVelocity == 0f) return;
             if (m_BodyType == RigidbodyType2D.Dynamic)
             {
                 velocity += (Physics2D.gravity * m_GravityScale + _Force / m_Mass) * dt;
@@ -95,11 +96,16 @@ namespace UnityEngine
         {
             get
             {
-                var h = m_Size * 0.5f;
-                var pts = new[] { new Vector2(-h.x, -h.y), new Vector2(h.x, -h.y), new Vector2(h.x, h.y), new Vector2(-h.x, h.y) }
-                    .Select(p => transform.TransformPoint(p + m_Offset)).ToList();
-                var min = new Vector2(pts.Min(p => p.x), pts.Min(p => p.y));
-                var max = new Vector2(pts.Max(p => p.x), pts.Max(p => p.y));
+                var (pos, rot, scale) = (transform.position, transform.rotation, transform.lossyScale);
+                var min = new Vector2(float.MaxValue, float.MaxValue);
+                var max = new Vector2(float.MinValue, float.MinValue);
+                for (int i = 0; i < 4; i++)
+                {
+                    var corner = new Vector2((i & 1) == 0 ? -0.5f : 0.5f, i < 2 ? -0.5f : 0.5f);
+                    var p = (Vector2)(pos + rot * Vector3.Scale(scale, Vector2.Scale(corner, m_Size) + m_Offset));
+                    min = new Vector2(Mathf.Min(min.x, p.x), Mathf.Min(min.y, p.y));
+                    max = new Vector2(Mathf.Max(max.x, p.x), Mathf.Max(max.y, p.y));
+                }
                 return new Bounds((min + max) * 0.5f, max - min);
             }
         }
@@ -203,7 +209,7 @@ namespace UnityEngine
         public static bool GetIgnoreCollision(Collider2D collider1, Collider2D collider2) => _Ignored.Contains(Key(collider1, collider2));
 
         static IEnumerable<(Collider2D c, Rigidbody2D body)> LiveColliders() =>
-            World.Components.OfType<Collider2D>()
+            World.OfType<Collider2D>()
                 .Where(c => c.isActiveAndEnabled && c.gameObject.InScene)
                 .Select(c => (c, c.attachedRigidbody))
                 .Where(x => x.Item2 == null || (x.Item2.simulated && x.Item2.gameObject.activeInHierarchy))
@@ -222,24 +228,30 @@ namespace UnityEngine
             a != null && b != null &&
             (a.GetComponents<Joint2D>().Any(j => j.enabled && j.connectedBody == b) || b.GetComponents<Joint2D>().Any(j => j.enabled && j.connectedBody == a));
 
+        static bool Dynamic(Rigidbody2D b) => b != null && b.bodyType == RigidbodyType2D.Dynamic;
+
+        /// <summary>Integrates the bodies, then sends the messages of overlaps that began or ended. As in Box2D, only a pair with a dynamic body makes contact.</summary>
         internal static void Step(float dt)
         {
-            foreach (var body in World.Components.OfType<Rigidbody2D>().Where(b => b.m_Simulated && b.gameObject.activeInHierarchy && b.gameObject.InScene).ToList())
+            foreach (var body in World.OfType<Rigidbody2D>().Where(b => b.m_Simulated && b.gameObject.activeInHierarchy && b.gameObject.InScene).ToList())
                 body.Integrate(dt);
 
             var live = LiveColliders().ToList();
+            var bounds = new Bounds?[live.Count];
+            Bounds Box(int k) => bounds[k] ??= live[k].c.bounds;
             var now = new Dictionary<(int, int), (Collider2D a, Collider2D b, bool trigger)>();
             for (int i = 0; i < live.Count; i++)
-                for (int j = i + 1; j < live.Count; j++)
+            {
+                var (a, ba) = live[i];
+                if (!Dynamic(ba)) continue;
+                for (int j = 0; j < live.Count; j++)
                 {
-                    var (a, ba) = live[i];
                     var (b, bb) = live[j];
-                    if ((ba == null && bb == null) || ba == bb) continue;
-                    if (_Ignored.Contains(Key(a, b)) || Joined(ba, bb)) continue;
-                    var trigger = a.isTrigger || b.isTrigger;
-                    if (!trigger && (ba == null || ba.bodyType != RigidbodyType2D.Dynamic) && (bb == null || bb.bodyType != RigidbodyType2D.Dynamic)) continue;
-                    if (a.bounds.Intersects2D(b.bounds)) now[Key(a, b)] = (a, b, trigger);
+                    if (j == i || (Dynamic(bb) && j < i) || ba == bb) continue;
+                    if (!Box(i).Intersects2D(Box(j)) || _Ignored.Contains(Key(a, b)) || Joined(ba, bb)) continue;
+                    now[Key(a, b)] = (a, b, a.isTrigger || b.isTrigger);
                 }
+            }
 
             var before = _Contacts;
             _Contacts = now;

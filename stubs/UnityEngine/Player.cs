@@ -137,10 +137,10 @@ namespace UnityEngine
             sb.AppendLine($"=== screen: {SceneManagement.SceneManager.GetActiveScene().name}, {Time.time:F2} s ===");
             foreach (var (color, _) in GUI.Draws.Where(d => d.color.a > 0f))
                 sb.AppendLine($"fade: {(color.r > 0.5f ? "white" : "black")} {color.a:F2}");
-            foreach (var a in World.Components.OfType<AudioSource>().Where(a => a.isPlaying && a.gameObject.InScene))
+            foreach (var a in World.OfType<AudioSource>().Where(a => a.isPlaying && a.gameObject.InScene))
                 sb.AppendLine($"sound: {a.clip.name}{(a.loop ? " (loop)" : "")}{(a.mute ? " (muted)" : "")}");
             foreach (var kv in Shown) sb.AppendLine(kv.Value);
-            foreach (var canvas in World.Components.OfType<Canvas>().Where(c => c.isActiveAndEnabled && c.gameObject.InScene).ToList())
+            foreach (var canvas in World.OfType<Canvas>().Where(c => c.isActiveAndEnabled && c.gameObject.InScene).ToList())
             {
                 if (canvas.transform.parent != null && canvas.transform.parent.GetComponentInParent<Canvas>() != null) continue;
                 sb.AppendLine($"[{PathOf(canvas.gameObject)}]");

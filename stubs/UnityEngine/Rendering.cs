@@ -15,7 +15,7 @@ namespace UnityEngine
         public float aspect => (float)Screen.width / Screen.height;
 
         /// <summary>The first enabled camera tagged MainCamera.</summary>
-        public static Camera main => World.Components.OfType<Camera>().FirstOrDefault(c => c.isActiveAndEnabled && c.CompareTag("MainCamera") && c.gameObject.InScene);
+        public static Camera main => World.OfType<Camera>().FirstOrDefault(c => c.isActiveAndEnabled && c.CompareTag("MainCamera") && c.gameObject.InScene);
 
         public Vector3 ViewportToWorldPoint(Vector3 v)
         {

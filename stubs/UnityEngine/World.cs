@@ -79,6 +79,11 @@ namespace UnityEngine
         internal static readonly List<GameObject> All = new List<GameObject>();
         static readonly List<GameObject> _Roots = new List<GameObject>();
         internal static readonly List<Component> Components = new List<Component>();
+        static readonly Type[] _Tracked = { typeof(Collider2D), typeof(Rigidbody2D), typeof(AudioSource), typeof(Camera), typeof(Canvas) };
+        static readonly Dictionary<Type, List<Component>> _ByType = _Tracked.ToDictionary(t => t, _ => new List<Component>());
+
+        /// <summary>The live components of one of the kinds the engine loops over every frame.</summary>
+        internal static List<T> OfType<T>() where T : Component => _ByType[typeof(T)].Cast<T>().ToList();
         internal static readonly List<MonoBehaviour> Behaviours = new List<MonoBehaviour>();
         internal static readonly List<Coroutine> Coroutines = new List<Coroutine>();
         static readonly List<Object> _DestroyQueue = new List<Object>();
@@ -91,6 +96,7 @@ namespace UnityEngine
         {
             foreach (var go in All.ToList()) { go._Destroyed = true; foreach (var c in go._Components) c._Destroyed = true; }
             foreach (var go in All.ToList()) go.RaiseDestroyed();
+            foreach (var list in _ByType.Values) list.Clear();
             All.Clear(); _Roots.Clear(); Components.Clear(); Behaviours.Clear(); Coroutines.Clear(); _DestroyQueue.Clear(); Errors.Clear();
             Quiet = 0; Scene = 0; _FixedTime = 0;
         }
@@ -168,6 +174,7 @@ namespace UnityEngine
         internal static void ComponentAdded(Component c)
         {
             Components.Add(c);
+            foreach (var t in _Tracked) if (t.IsInstanceOfType(c)) _ByType[t].Add(c);
             if (c is MonoBehaviour mb) { mb._Msg = Messages.For(mb); Behaviours.Add(mb); }
             if (Quiet == 0 && c.gameObject.InScene) Activate(c);
         }
@@ -216,6 +223,7 @@ namespace UnityEngine
         {
             c._Destroyed = true;
             Components.Remove(c);
+            foreach (var t in _Tracked) if (t.IsInstanceOfType(c)) _ByType[t].Remove(c);
             if (c is MonoBehaviour mb) Behaviours.Remove(mb);
         }
 
@@ -254,10 +262,10 @@ namespace UnityEngine
             PlayerLoop.RaiseUpdate();
             UnityEngine.Coroutines.Run();
             Each(m => m.LateUpdate);
-            foreach (var a in Components.OfType<AudioSource>().ToList()) a.Advance(Time.unscaledDeltaTime);
+            foreach (var a in OfType<AudioSource>()) a.Advance(Time.unscaledDeltaTime);
             GUI.BeginFrame();
             Each(m => m.OnGUI);
-            foreach (var cam in Components.OfType<Camera>().Where(c => c.isActiveAndEnabled && c.gameObject.InScene).ToList())
+            foreach (var cam in OfType<Camera>().Where(c => c.isActiveAndEnabled && c.gameObject.InScene))
                 foreach (var mb in cam.GetComponents<MonoBehaviour>())
                     if (Ready(mb)) Messages.Send(mb, "OnRenderImage", new RenderTexture(Screen.width, Screen.height, 0), new RenderTexture(Screen.width, Screen.height, 0));
             while (_DestroyQueue.Count > 0)

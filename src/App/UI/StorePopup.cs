@@ -75,6 +75,7 @@ namespace UnityGame.App.UI
                 save.CharacterReleaseId.Add(data.Id);
                 // Clamped at zero so the total never goes negative.
                 game.TotalMoney = Mathf.Max(game.TotalMoney - data.Cost, 0);
+                save.Money = game.TotalMoney;
                 game.CharacterId = data.Id;
             }
 
