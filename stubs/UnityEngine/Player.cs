@@ -50,7 +50,7 @@ namespace UnityEngine
             Application.identifier = identifier;
             Application.persistentDataPath = Path.GetFullPath(dataPath ?? Path.Combine(Environment.CurrentDirectory, "savedata"));
             Directory.CreateDirectory(Application.persistentDataPath);
-            foreach (var m in AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic).SelectMany(SafeTypes)
+            foreach (var m in AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic && a.GetReferencedAssemblies().Any(r => r.Name == "UnityEngine")).SelectMany(SafeTypes)
                          .SelectMany(t => t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
                          .Where(m => m.IsDefined(typeof(RuntimeInitializeOnLoadMethodAttribute), false)))
                 m.Invoke(null, null);
