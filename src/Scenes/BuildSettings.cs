@@ -14,6 +14,7 @@ namespace UnityGame.Scenes
 		{
 			new SceneDef("Init", InitScene.Build),
 			new SceneDef("Game", GameScene.Build),
+			new SceneDef("Sample", SampleScene.Build),
 		};
 	}
 }

@@ -181,14 +181,14 @@ namespace UnityGame.Scenes
 			Node("EffectZawa", null, typeof(ParticleSystem), typeof(EffectZawa)).GetComponent<EffectZawa>().Set("_Data", stage);
 		}
 
-		static GameObject Generator<T>(string name, DataStage stage, GameObject prefab, int num, params System.Type[] more) where T : Gen.GeneratorBase
+		internal static GameObject Generator<T>(string name, DataStage stage, GameObject prefab, int num, params System.Type[] more) where T : Gen.GeneratorBase
 		{
 			var go = Node(name, null, more.Concat(new[] { typeof(T) }).ToArray());
 			go.GetComponent<T>().Set("_Data", stage).Set("_Prefab", prefab).Set("_Num", num);
 			return go;
 		}
 
-		static Transform Canvas(string name, params System.Type[] more)
+		internal static Transform Canvas(string name, params System.Type[] more)
 		{
 			var go = Node(name, null, new[] { typeof(UnityEngine.Canvas), typeof(CanvasScaler), typeof(CanvasAspectSetter) }.Concat(more).ToArray());
 			go.GetComponent<CanvasScaler>().referenceResolution = new Vector2(1080, 1920);
@@ -221,7 +221,7 @@ namespace UnityGame.Scenes
 		}
 
 		/// <summary> 画面: クラス名のオブジェクトと、開閉される Root </summary>
-		static (T ui, Transform root) Screen<T>(Transform canvas, bool group = true) where T : UIBase
+		internal static (T ui, Transform root) Screen<T>(Transform canvas, bool group = true) where T : UIBase
 		{
 			var go = Ui(typeof(T).Name, canvas, 0, 0, typeof(T));
 			var root = Ui("Root", go.transform);
@@ -377,7 +377,7 @@ namespace UnityGame.Scenes
 			return item;
 		}
 
-		static void Hud(DataCharacter characters)
+		internal static void Hud(DataCharacter characters)
 		{
 			var hud = Canvas("Hud", typeof(Hud));
 			var header = Ui("Header", hud, 0, 860, typeof(SafeAreaSetter));
