@@ -15,6 +15,7 @@ namespace UnityGame.Scenes
 			new SceneDef("Init", InitScene.Build),
 			new SceneDef("Game", GameScene.Build),
 			new SceneDef("Sample", SampleScene.Build),
+			new SceneDef("Develop", DevelopScene.Build),
 		};
 	}
 }

@@ -1,0 +1,78 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UnityGame.App;
+using UnityGame.App.Develop;
+using UnityGame.App.UI;
+using static UnityGame.Scenes.SceneKit;
+using Gen = UnityGame.App.Generator;
+
+namespace UnityGame.Scenes
+{
+	/// <summary>
+	/// シーン3 Develop: 開発用ツール
+	/// ProgressTest plays at once; StageTestDoll stands in for the doll as the Player and walks
+	/// forward, so the camera follows and the stage generators place buildings, ground and coins;
+	/// ButtonReset swaps it for a doll; NCMBTest posts a random score through RankingRegistered.
+	/// No distance Score here, so the test score that ProgressTest writes stays on the HUD. DevelopSystem
+	/// is left out: in this build it destroys itself in Awake.
+	/// </summary>
+	public static class DevelopScene
+	{
+		public static void Build()
+		{
+			var stage = Data<DataStage>("DataStage");
+			InitScene.Managers();
+			Node("UIManager", null, typeof(UIManager));
+			Node("TextData", null, typeof(TextData)).GetComponent<TextData>().Set("_Json", Resources.Load<TextAsset>("Text"));
+			Node("ProgressTest", null, typeof(ProgressTest));
+
+			var doll = Node("StageTestDoll", null, typeof(SpriteRenderer), typeof(StageTestDoll));
+			doll.tag = Tag.Player;
+			doll.GetComponent<SpriteRenderer>().sprite = Blank("StageTestDoll", 80, 140);
+			var camera = Node("Main Camera", null, typeof(UnityEngine.Camera), typeof(CameraFollow));
+			camera.tag = "MainCamera";
+			camera.GetComponent<UnityEngine.Camera>().orthographicSize = 9.6f;
+			Stage(stage);
+
+			var recorder = Node("PlayRecorder", null, typeof(PlayRecorder));
+			var canvas = GameScene.Canvas("Canvas");
+			Button("ButtonReset", canvas, "Reset", -300, -800).gameObject.AddComponent<ButtonReset>()
+				.Set("_Prefab", GameScene.Doll("Doll", Data<DataDoll>("DataDoll")));
+			Button("ButtonRegistered", canvas, "Ranking", 300, -800);
+			Node("NCMBTest", null, typeof(NCMBTest)).GetComponent<NCMBTest>().Set("_PlayRecorder", recorder);
+			Registered(canvas, recorder);
+			GameScene.Hud(Data<DataCharacter>("DataCharacter"));
+
+			Node("GameController", null, typeof(GameController)).GetComponent<GameController>().Set("_Data", Data<DataGame>("DataGame"));
+		}
+
+		/// <summary> ステージの生成: the pooled buildings, ground and coins, placed ahead of the Player </summary>
+		static void Stage(DataStage stage)
+		{
+			var building = GameObject.CreatePrefab("Building", typeof(SpriteRenderer), typeof(App.Building));
+			building.GetComponent<SpriteRenderer>().sprite = Blank("Building", 300, 600);
+			GameScene.Generator<Gen.Building>("BuildingGenerator", stage, building, 10);
+
+			var tile = GameObject.CreatePrefab("GroundTile", typeof(SpriteRenderer), typeof(App.Ground));
+			GameScene.Generator<Gen.Ground>("GroundGenerator", stage, tile, 1, typeof(SpriteRenderer)).transform.position = new Vector3(0, -3.8f, 0);
+
+			stage.DropMoney.ForEach(m => m.Sprite = Blank("Coin" + m.Value, 50, 50));
+			var coin = GameObject.CreatePrefab("Money", typeof(SpriteRenderer), typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(App.Money));
+			coin.GetComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
+			coin.GetComponent<CircleCollider2D>().isTrigger = true;
+			GameScene.Generator<Gen.Money>("MoneyGenerator", stage, coin, 25);
+		}
+
+		/// <summary> ランキング登録画面: name entry, rank, and Send </summary>
+		static void Registered(Transform canvas, GameObject recorder)
+		{
+			var (registered, root) = GameScene.Screen<RankingRegistered>(canvas);
+			Label("TextTitle", root, "Ranking entry", 0, 500);
+			var rank = Label("TextRank", root, "", 0, 300);
+			var input = Ui("InputField", root, 0, 100, typeof(Image), typeof(InputField)).GetComponent<InputField>();
+			var send = Button("ButtonDecide", root, "Send", 0, -200);
+			send.interactable = false;
+			registered.Set("_PlayRecorder", recorder).Set("_InputField", input).Set("_TextRank", rank).Set("_BtnSend", send);
+		}
+	}
+}
