@@ -14,7 +14,7 @@ namespace UnityGame.Scenes
 	/// forward, so the camera follows and the stage generators place buildings, ground and coins;
 	/// ButtonReset swaps it for a doll; NCMBTest posts a random score through RankingRegistered.
 	/// No distance Score here, so the test score that ProgressTest writes stays on the HUD. DevelopSystem
-	/// is left out: in this build it destroys itself in Awake.
+	/// destroys itself in Awake in this build.
 	/// </summary>
 	public static class DevelopScene
 	{
@@ -25,6 +25,7 @@ namespace UnityGame.Scenes
 			Node("UIManager", null, typeof(UIManager));
 			Node("TextData", null, typeof(TextData)).GetComponent<TextData>().Set("_Json", Resources.Load<TextAsset>("Text"));
 			Node("ProgressTest", null, typeof(ProgressTest));
+			Node("DevelopSystem", null, typeof(UnityGame.Develop.DevelopSystem));
 
 			var doll = Node("StageTestDoll", null, typeof(SpriteRenderer), typeof(StageTestDoll));
 			doll.tag = Tag.Player;

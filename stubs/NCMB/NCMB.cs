@@ -24,7 +24,7 @@ namespace NCMB
         internal static string FilePath => Path.Combine(Application.persistentDataPath, "ncmb.json");
 
         internal static JsonObject Load() => File.Exists(FilePath) ? (JsonObject)JsonNode.Parse(File.ReadAllText(FilePath)) : new JsonObject();
-        internal static void Store(JsonObject db) => File.WriteAllText(FilePath, db.ToJsonString(new System.Text.Json.JsonSerializerOptions { WriteIndented = true, TypeInfoResolver = new System.Text.Json.Serialization.Metadata.DefaultJsonTypeInfoResolver() }));
+        internal static void Store(JsonObject db) => File.WriteAllText(FilePath, db.ToJsonString(new System.Text.Json.JsonSerializerOptions { WriteIndented = true }));
 
         internal static JsonArray Rows(JsonObject db, string className)
         {

@@ -268,13 +268,18 @@ namespace UnityEngine
             foreach (var cam in OfType<Camera>().Where(c => c.isActiveAndEnabled && c.gameObject.InScene))
                 foreach (var mb in cam.GetComponents<MonoBehaviour>())
                     if (Ready(mb)) Messages.Send(mb, "OnRenderImage", new RenderTexture(Screen.width, Screen.height, 0), new RenderTexture(Screen.width, Screen.height, 0));
+            FlushDestroyed();
+            SceneManagement.SceneManager.LoadPending();
+        }
+
+        static void FlushDestroyed()
+        {
             while (_DestroyQueue.Count > 0)
             {
                 var list = _DestroyQueue.ToList();
                 _DestroyQueue.Clear();
                 foreach (var o in list) DestroyNow(o);
             }
-            SceneManagement.SceneManager.LoadPending();
         }
 
         /// <summary>Replaces the scene: the old scene's objects go (except those kept with DontDestroyOnLoad), the new one is built, then woken.</summary>
@@ -287,6 +292,8 @@ namespace UnityEngine
             finally { Quiet--; }
             foreach (var go in SceneObjects().Where(g => g._Scene == Scene).ToList())
                 foreach (var c in go._Components.ToList()) Activate(c);
+            // What the new scene's Awake destroys is gone before its first frame.
+            FlushDestroyed();
         }
     }
 
