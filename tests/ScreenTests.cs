@@ -54,6 +54,26 @@ namespace Tests
         }
 
         [Fact]
+        public void APopupTakesClicksAfterItsFadeClosesOnceAndCallsBackAfterClosing()
+        {
+            Start();
+            Player.Wait(1);
+            var closed = 0;
+            UIManager.Instance.Show("AdPopup", new UnityGame.Core.UI.PopupParam().SetClose(() => closed++));
+            Assert.False(Player.Click("AdPopup/Root/ButtonClose"));
+            Player.Wait(0.3f);
+            var button = Go("Canvas/AdPopup/Root/ButtonClose").GetComponent<Button>();
+            button.onClick.Invoke();
+            button.onClick.Invoke();
+            Player.Wait(0.2f);
+            Assert.Single(Screen.Split('\n'), l => l == "sound: Cancel");
+            Assert.Equal(0, closed);
+            Player.Wait(0.2f);
+            Assert.Equal(1, closed);
+            Assert.DoesNotContain("AdPopup/Root", Screen);
+        }
+
+        [Fact]
         public void TheBackgroundDimsBehindTheFrontmostPopup()
         {
             Start();
