@@ -164,8 +164,7 @@ namespace Tests
             foreach (var (paid, price) in new[] { (90, 15), (75, 23) })
             {
                 Fall(1, out var fall);
-                Player.Wait(1.2f);
-                Player.Click("GameOver/Root/ButtonClose");
+                CloseGameOver();
                 Player.Wait(0.5f);
                 Assert.Contains("Continue/Root/TextCountdown: \"10\"", Screen);
                 Player.Wait(2);
@@ -186,9 +185,7 @@ namespace Tests
         {
             ToPlay();
             Fall();
-            Game.TotalMoney = 0;
-            Player.Wait(1.2f);
-            Player.Click("GameOver/Root/ButtonClose");
+            ToResultFlow();
             Player.Wait(0.5f);
             Assert.DoesNotContain("Continue/Root", Screen);
             Assert.Contains("Result/Root/ButtonDecide [button]", Screen);
@@ -196,8 +193,7 @@ namespace Tests
             Player.Wait(1.5f);
             Game.TotalMoney = 100;
             Fall();
-            Player.Wait(1.2f);
-            Player.Click("GameOver/Root/ButtonClose");
+            CloseGameOver();
             Player.Wait(23);
             Assert.DoesNotContain("Continue/Root", Screen);
             Assert.Contains("Result/Root/ButtonDecide [button]", Screen);
@@ -208,9 +204,7 @@ namespace Tests
         {
             ToPlay();
             var score = Fall();
-            Game.TotalMoney = 0;
-            Player.Wait(1.2f);
-            Player.Click("GameOver/Root/ButtonClose");
+            ToResultFlow();
             var panel = Go("Canvas/Result/Root/Panel3").GetComponent<RectTransform>();
             Assert.Contains("Result/Root/Panel1/TextScore: \"0m\"", Screen);
             Assert.Equal(1080, panel.anchoredPosition.x);
@@ -226,8 +220,7 @@ namespace Tests
             Taps(1);
             Assert.True(Game.Score > 0);
             Fall();
-            Player.Wait(1.2f);
-            Player.Click("GameOver/Root/ButtonClose");
+            CloseGameOver();
             Player.Wait(1);
             Player.Click("Result/Root/Footer/ButtonTop");
             Player.Wait(0.3f);

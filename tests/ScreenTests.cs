@@ -112,8 +112,7 @@ namespace Tests
             ToPlay();
             Game.TotalMoney = 100;
             Fall();
-            Player.Wait(1.2f);
-            Player.Click("GameOver/Root/ButtonClose");
+            CloseGameOver();
             var balloon = Go("Canvas/Continue/Balloon");
             Assert.Equal((0f, false), (balloon.GetComponent<Image>().color.a, balloon.GetComponent<Animator>().enabled));
             Player.Wait(0.6f);

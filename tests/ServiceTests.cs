@@ -284,8 +284,7 @@ namespace Tests
             ToPlay();
             Game.TotalMoney = 100;
             Fall();
-            Player.Wait(1.2f);
-            Player.Click("GameOver/Root/ButtonClose");
+            CloseGameOver();
             Player.Wait(0.5f);
             Assert.Contains("ad: YOUR_RECTANGLE_AD_UNIT_ID 300x250 at Bottom", Screen);
             Assert.DoesNotContain("YOUR_BANNER_AD_UNIT_ID", Screen);

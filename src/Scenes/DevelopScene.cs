@@ -4,14 +4,13 @@ using UnityGame.App;
 using UnityGame.App.Develop;
 using UnityGame.App.UI;
 using static UnityGame.Scenes.SceneKit;
-using Gen = UnityGame.App.Generator;
 
 namespace UnityGame.Scenes
 {
 	/// <summary>
 	/// シーン3 Develop: 開発用ツール
 	/// ProgressTest plays at once; StageTestDoll stands in for the doll as the Player and walks
-	/// forward, so the camera follows and the stage generators place buildings, ground and coins;
+	/// forward, so the camera follows and the stage generators place the stage ahead;
 	/// ButtonReset swaps it for a doll; NCMBTest posts a random score through RankingRegistered.
 	/// No distance Score here, so the test score that ProgressTest writes stays on the HUD. DevelopSystem
 	/// destroys itself in Awake in this build.
@@ -33,7 +32,7 @@ namespace UnityGame.Scenes
 			var camera = Node("Main Camera", null, typeof(UnityEngine.Camera), typeof(CameraFollow));
 			camera.tag = "MainCamera";
 			camera.GetComponent<UnityEngine.Camera>().orthographicSize = 9.6f;
-			Stage(stage);
+			GameScene.Generators(stage);
 
 			var recorder = Node("PlayRecorder", null, typeof(PlayRecorder));
 			var canvas = GameScene.Canvas("Canvas");
@@ -45,23 +44,6 @@ namespace UnityGame.Scenes
 			GameScene.Hud(Data<DataCharacter>("DataCharacter"));
 
 			Node("GameController", null, typeof(GameController)).GetComponent<GameController>().Set("_Data", Data<DataGame>("DataGame"));
-		}
-
-		/// <summary> ステージの生成: the pooled buildings, ground and coins, placed ahead of the Player </summary>
-		static void Stage(DataStage stage)
-		{
-			var building = GameObject.CreatePrefab("Building", typeof(SpriteRenderer), typeof(App.Building));
-			building.GetComponent<SpriteRenderer>().sprite = Blank("Building", 300, 600);
-			GameScene.Generator<Gen.Building>("BuildingGenerator", stage, building, 10);
-
-			var tile = GameObject.CreatePrefab("GroundTile", typeof(SpriteRenderer), typeof(App.Ground));
-			GameScene.Generator<Gen.Ground>("GroundGenerator", stage, tile, 1, typeof(SpriteRenderer)).transform.position = new Vector3(0, -3.8f, 0);
-
-			stage.DropMoney.ForEach(m => m.Sprite = Blank("Coin" + m.Value, 50, 50));
-			var coin = GameObject.CreatePrefab("Money", typeof(SpriteRenderer), typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(App.Money));
-			coin.GetComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
-			coin.GetComponent<CircleCollider2D>().isTrigger = true;
-			GameScene.Generator<Gen.Money>("MoneyGenerator", stage, coin, 25);
 		}
 
 		/// <summary> ランキング登録画面: name entry, rank, and Send </summary>

@@ -31,7 +31,6 @@ namespace UnityGame.Scenes
 			var doll = Data<DataDoll>("DataDoll");
 			var ad = Data<DataAd>("DataAd");
 			var characters = Data<DataCharacter>("DataCharacter");
-			stage.DropMoney.ForEach(m => m.Sprite = Blank("Coin" + m.Value, 50, 50));
 			foreach (var c in characters.Characteres)
 			{
 				c.Prefab = Doll(c.Name, doll);
@@ -43,7 +42,7 @@ namespace UnityGame.Scenes
 
 			Node("UIManager", null, typeof(UIManager));
 			Node("TextData", null, typeof(TextData)).GetComponent<TextData>().Set("_Json", Resources.Load<TextAsset>("Text"));
-			Effects(null);
+			Effects();
 			Node("DollGenerator", null, typeof(DollGenerator)).GetComponent<DollGenerator>().Set("_Data", characters);
 
 			Camera(game, stage);
@@ -60,10 +59,10 @@ namespace UnityGame.Scenes
 		}
 
 		/// <summary> エフェクト管理と、そのパーティクルのプレハブ </summary>
-		public static void Effects(Transform parent)
+		public static void Effects()
 		{
 			var particle = GameObject.CreatePrefab("SampleParticle", typeof(ParticleSystem), typeof(EffectParticle));
-			Node("EffectManager", parent, typeof(EffectManager)).GetComponent<EffectManager>()
+			Node("EffectManager", null, typeof(EffectManager)).GetComponent<EffectManager>()
 				.Set("_Prefabs", new[] { new { Prefab = particle, Num = 2 } });
 		}
 
@@ -137,6 +136,29 @@ namespace UnityGame.Scenes
 			goal.GetComponent<SpriteRenderer>().sprite = Blank("Goal", 300, 800);
 			goal.GetComponent<BuildingGoal>().Set("_Data", stage);
 
+			Generators(stage);
+
+			var dead = Node("GroundCollision", null, typeof(BoxCollider2D), typeof(GroundCollision));
+			dead.tag = Tag.Dead;
+			dead.transform.position = new Vector3(0, -6, 0);
+			dead.GetComponent<BoxCollider2D>().size = new Vector2(30, 1);
+
+			var title = Node("TitleDoll", null, typeof(SpriteRenderer), typeof(Rigidbody2D), typeof(HingeJoint2D), typeof(DollPendulum));
+			title.transform.position = new Vector3(0, 6, 0);
+			title.GetComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
+			title.GetComponent<HingeJoint2D>().motor = new JointMotor2D { motorSpeed = 100, maxMotorTorque = 1000 };
+
+			var lightning = Node("EffectLightning", null, typeof(EffectLightning));
+			var flash = Node("Lightning", lightning.transform, typeof(SpriteRenderer));
+			flash.GetComponent<SpriteRenderer>().sprite = Blank("Lightning", 200, 600);
+			lightning.GetComponent<EffectLightning>().Set("_DataDoll", doll).Set("_Effect", flash);
+			Node("EffectZawa", null, typeof(ParticleSystem), typeof(EffectZawa)).GetComponent<EffectZawa>().Set("_Data", stage);
+		}
+
+		/// <summary> ステージの生成: the pooled buildings, hazards, ground, lights and coins, placed ahead of the Player </summary>
+		internal static void Generators(DataStage stage)
+		{
+			stage.DropMoney.ForEach(m => m.Sprite = Blank("Coin" + m.Value, 50, 50));
 			var building = GameObject.CreatePrefab("Building", typeof(SpriteRenderer), typeof(App.Building));
 			building.GetComponent<SpriteRenderer>().sprite = Blank("Building", 300, 600);
 			Generator<Gen.Building>("BuildingGenerator", stage, building, 10);
@@ -163,25 +185,9 @@ namespace UnityGame.Scenes
 			coin.GetComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
 			coin.GetComponent<CircleCollider2D>().isTrigger = true;
 			Generator<Gen.Money>("MoneyGenerator", stage, coin, 25);
-
-			var dead = Node("GroundCollision", null, typeof(BoxCollider2D), typeof(GroundCollision));
-			dead.tag = Tag.Dead;
-			dead.transform.position = new Vector3(0, -6, 0);
-			dead.GetComponent<BoxCollider2D>().size = new Vector2(30, 1);
-
-			var title = Node("TitleDoll", null, typeof(SpriteRenderer), typeof(Rigidbody2D), typeof(HingeJoint2D), typeof(DollPendulum));
-			title.transform.position = new Vector3(0, 6, 0);
-			title.GetComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
-			title.GetComponent<HingeJoint2D>().motor = new JointMotor2D { motorSpeed = 100, maxMotorTorque = 1000 };
-
-			var lightning = Node("EffectLightning", null, typeof(EffectLightning));
-			var flash = Node("Lightning", lightning.transform, typeof(SpriteRenderer));
-			flash.GetComponent<SpriteRenderer>().sprite = Blank("Lightning", 200, 600);
-			lightning.GetComponent<EffectLightning>().Set("_DataDoll", doll).Set("_Effect", flash);
-			Node("EffectZawa", null, typeof(ParticleSystem), typeof(EffectZawa)).GetComponent<EffectZawa>().Set("_Data", stage);
 		}
 
-		internal static GameObject Generator<T>(string name, DataStage stage, GameObject prefab, int num, params System.Type[] more) where T : Gen.GeneratorBase
+		static GameObject Generator<T>(string name, DataStage stage, GameObject prefab, int num, params System.Type[] more) where T : Gen.GeneratorBase
 		{
 			var go = Node(name, null, more.Concat(new[] { typeof(T) }).ToArray());
 			go.GetComponent<T>().Set("_Data", stage).Set("_Prefab", prefab).Set("_Num", num);

@@ -19,7 +19,7 @@ namespace UnityGame.Scenes
 			InitScene.Managers();
 			var ui = Node("UIManager", null, typeof(UIManager)).GetComponent<UIManager>();
 			var sample = Node("SampleUI", null, typeof(SampleUI));
-			GameScene.Effects(null);
+			GameScene.Effects();
 
 			var camera = Node("Main Camera", null, typeof(Camera));
 			camera.tag = "MainCamera";

@@ -14,9 +14,11 @@ public static class AdstirVideoReward
 
     static AdstirVideoReward() { PlayerLoop.Reset += () => { _Loaded.Clear(); StandInCancel = false; }; }
 
-    public static void SetMediaUserID(string mediaUserId) { }
+    static string _MediaUserId;
 
-    public static void Init(string mediaId, int[] spots) => Player.Print($"[Adstir] init media {mediaId}, spots {string.Join(",", spots)}");
+    public static void SetMediaUserID(string mediaUserId) => _MediaUserId = mediaUserId;
+
+    public static void Init(string mediaId, int[] spots) => Player.Print($"[Adstir] init media {mediaId} for user {_MediaUserId}, spots {string.Join(",", spots)}");
 
     public static void Load(int spot) => PlayerLoop.NextFrame(() => { _Loaded.Add(spot); OnLoad?.Invoke(spot); });
 

@@ -21,7 +21,6 @@ public class LTDescr
     internal Action<float> OnUpdate;
 
     public int uniqueId { get; } = ++_NextId;
-    public int id => uniqueId;
 
     public LTDescr setDelay(float delay) { Delay = delay; return this; }
     public LTDescr setOnComplete(Action onComplete) { OnComplete = onComplete; return this; }

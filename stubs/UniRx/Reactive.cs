@@ -30,7 +30,6 @@ namespace UniRx
     {
         Action _Dispose;
         public Disposable(Action dispose) { _Dispose = dispose; }
-        public bool IsDisposed => _Dispose == null;
         public void Dispose() { var d = _Dispose; _Dispose = null; d?.Invoke(); }
         public static readonly IDisposable Empty = new Disposable(null);
     }
@@ -102,8 +101,6 @@ namespace UniRx
         readonly Subject<T> _Subject = new Subject<T>();
         T _Value;
 
-        public ReactiveProperty() { }
-        public ReactiveProperty(T initialValue) { _Value = initialValue; }
 
         public T Value
         {
@@ -124,15 +121,11 @@ namespace UniRx
         }
 
         public void Dispose() => _Subject.Dispose();
-        public override string ToString() => _Value?.ToString();
     }
 
     public static class ObservableExtensions
     {
-        public static IDisposable Subscribe<T>(this IObservable<T> source) => source.Subscribe(new AnonymousObserver<T>(null));
         public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext) => source.Subscribe(new AnonymousObserver<T>(onNext));
-        public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext, Action<Exception> onError) => source.Subscribe(new AnonymousObserver<T>(onNext, onError));
-        public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext, Action onCompleted) => source.Subscribe(new AnonymousObserver<T>(onNext, null, onCompleted));
     }
 
     public static class DisposableExtensions

@@ -81,7 +81,6 @@ namespace UnityEngine
         public void StopCoroutine(IEnumerator routine) { foreach (var c in World.Coroutines) if (c.Routine == routine) c.Done = true; }
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.Done = true; }
         public void StopAllCoroutines() { foreach (var c in World.Coroutines) if (c.Owner == this) c.Done = true; }
-        public static void print(object message) => Debug.Log(message);
     }
 
     internal static class Coroutines
@@ -216,7 +215,6 @@ namespace UnityEngine
             _Parent._Children.Insert(Mathf.Clamp(index, 0, _Parent._Children.Count), this);
         }
 
-        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
     }
 
     /// <summary>UI transform; anchors sit at the parent's centre, so anchoredPosition is the local x and y.</summary>

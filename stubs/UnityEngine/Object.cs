@@ -190,6 +190,5 @@ namespace UnityEngine
         }
 
         public static GameObject FindGameObjectWithTag(string tag) => World.SceneObjects().FirstOrDefault(go => go.tag == tag && go.activeInHierarchy);
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
     }
 }

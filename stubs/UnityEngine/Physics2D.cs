@@ -22,7 +22,6 @@ namespace UnityEngine
         public float mass { get => m_Mass; set => m_Mass = Mathf.Max(value, 0.0001f); }
         public float gravityScale { get => m_GravityScale; set => m_GravityScale = value; }
         public RigidbodyType2D bodyType { get => m_BodyType; set => m_BodyType = value; }
-        public bool isKinematic { get => m_BodyType == RigidbodyType2D.Kinematic; set => m_BodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
         public Vector2 velocity { get; set; }
         public float angularVelocity { get; set; }
         public Vector2 position => transform.position;
@@ -130,20 +129,12 @@ namespace UnityEngine
     public sealed class Collision2D
     {
         public Collider2D collider { get; internal set; }
-        public Collider2D otherCollider { get; internal set; }
-        public Rigidbody2D rigidbody { get; internal set; }
-        public GameObject gameObject => collider.gameObject;
-        public Transform transform => collider.transform;
-        public Vector2 relativeVelocity { get; internal set; }
     }
 
     public struct RaycastHit2D
     {
         public Collider2D collider { get; internal set; }
         public Vector2 point { get; internal set; }
-        public float distance { get; internal set; }
-        public Transform transform => collider != null ? collider.transform : null;
-        public Rigidbody2D rigidbody => collider != null ? collider.attachedRigidbody : null;
     }
 
     [Serializable]
@@ -167,15 +158,8 @@ namespace UnityEngine
         public Rigidbody2D attachedRigidbody => GetComponent<Rigidbody2D>();
     }
 
-    public class AnchoredJoint2D : Joint2D
-    {
-        [SerializeField] internal Vector2 m_Anchor, m_ConnectedAnchor;
-        public Vector2 anchor { get => m_Anchor; set => m_Anchor = value; }
-        public Vector2 connectedAnchor { get => m_ConnectedAnchor; set => m_ConnectedAnchor = value; }
-    }
-
     /// <summary>Keeps its limits and motor and reports the two bodies' relative angle and speed; it does not drive them.</summary>
-    public sealed class HingeJoint2D : AnchoredJoint2D
+    public sealed class HingeJoint2D : Joint2D
     {
         [SerializeField] internal JointAngleLimits2D m_AngleLimits;
         [SerializeField] internal JointMotor2D m_Motor;
@@ -205,8 +189,6 @@ namespace UnityEngine
         {
             if (ignore) _Ignored.Add(Key(collider1, collider2)); else _Ignored.Remove(Key(collider1, collider2));
         }
-
-        public static bool GetIgnoreCollision(Collider2D collider1, Collider2D collider2) => _Ignored.Contains(Key(collider1, collider2));
 
         static IEnumerable<(Collider2D c, Rigidbody2D body)> LiveColliders() =>
             World.OfType<Collider2D>()
@@ -259,7 +241,7 @@ namespace UnityEngine
             {
                 var (a, b, trigger) = kv.Value;
                 if (trigger) { Send(a, "OnTriggerEnter2D", b); Send(b, "OnTriggerEnter2D", a); }
-                else { Send(a, "OnCollisionEnter2D", Hit(a, b)); Send(b, "OnCollisionEnter2D", Hit(b, a)); }
+                else { Send(a, "OnCollisionEnter2D", new Collision2D { collider = b }); Send(b, "OnCollisionEnter2D", new Collision2D { collider = a }); }
             }
             foreach (var kv in before.Where(kv => !now.ContainsKey(kv.Key) && kv.Value.trigger).ToList())
             {
@@ -269,12 +251,6 @@ namespace UnityEngine
                 Send(b, "OnTriggerExit2D", a);
             }
         }
-
-        static Collision2D Hit(Collider2D self, Collider2D other) => new Collision2D
-        {
-            collider = other, otherCollider = self, rigidbody = other.attachedRigidbody,
-            relativeVelocity = (other.attachedRigidbody?.velocity ?? Vector2.zero) - (self.attachedRigidbody?.velocity ?? Vector2.zero),
-        };
 
         /// <summary>Sends to the collider's object and to its body's object when that is another one.</summary>
         static void Send(Collider2D self, string message, object arg)

@@ -52,11 +52,10 @@ namespace UnityEngine
     {
         public Rect rect { get; private set; }
         public float pixelsPerUnit { get; private set; }
-        public Texture2D texture { get; private set; }
         public Bounds bounds => new Bounds(Vector3.zero, new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0f));
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f) =>
-            new Sprite { texture = texture, rect = rect, pixelsPerUnit = pixelsPerUnit, name = texture?.name ?? "" };
+            new Sprite { rect = rect, pixelsPerUnit = pixelsPerUnit, name = texture?.name ?? "" };
     }
 
     public sealed class Shader : Object
@@ -79,9 +78,8 @@ namespace UnityEngine
 
     public static class Graphics
     {
-        /// <summary>Nothing is drawn here; the blit only counts.</summary>
-        public static int BlitCount { get; private set; }
-        public static void Blit(Texture source, RenderTexture dest, Material mat) => BlitCount++;
+        /// <summary>Nothing is drawn here.</summary>
+        public static void Blit(Texture source, RenderTexture dest, Material mat) { }
     }
 
     public class Renderer : Component
@@ -148,9 +146,7 @@ namespace UnityEngine
 
         public MainModule main => new MainModule(this);
         public EmissionModule emission => new EmissionModule(this);
-        public bool isPlaying => IsAlive();
         public void Play() => _StartTime = Time.time;
-        public void Stop() => _StartTime = float.NegativeInfinity;
         public bool IsAlive() => Time.time - _StartTime < m_Duration;
         internal override void EngineEnable() => Play();
     }

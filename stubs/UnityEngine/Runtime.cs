@@ -50,7 +50,6 @@ namespace UnityEngine
         public static string persistentDataPath { get; internal set; } = Path.Combine(Environment.CurrentDirectory, "savedata");
         public static string productName { get; internal set; } = "Game";
         public static string identifier { get; internal set; } = "com.example.game";
-        public static bool isPlaying => true;
 
         /// <summary>The phone would open the address in its browser; here it is printed.</summary>
         public static void OpenURL(string url) => Player.Print("[browser] open " + url);
@@ -65,8 +64,6 @@ namespace UnityEngine
         public static ILogger unityLogger => _Logger;
 
         public static void Log(object message) { if (_Logger.logEnabled) Player.Print("[log] " + message); }
-        public static void LogWarning(object message) { if (_Logger.logEnabled) Player.Print("[warning] " + message); }
-        public static void LogError(object message) { if (_Logger.logEnabled) Player.Print("[log error] " + message); }
         internal static void Reset() => _Logger.logEnabled = true;
     }
 
@@ -245,7 +242,6 @@ namespace UnityEngine.Events
         readonly List<UnityAction> _Calls = new List<UnityAction>();
         public void AddListener(UnityAction call) => _Calls.Add(call);
         public void RemoveListener(UnityAction call) => _Calls.Remove(call);
-        public void RemoveAllListeners() => _Calls.Clear();
         public void Invoke() { foreach (var c in _Calls.ToList()) c(); }
     }
 
@@ -254,7 +250,6 @@ namespace UnityEngine.Events
         readonly List<UnityAction<T0>> _Calls = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) => _Calls.Add(call);
         public void RemoveListener(UnityAction<T0> call) => _Calls.Remove(call);
-        public void RemoveAllListeners() => _Calls.Clear();
         public void Invoke(T0 arg) { foreach (var c in _Calls.ToList()) c(arg); }
     }
 }

@@ -23,19 +23,15 @@ namespace UnityEngine
     {
         [SerializeField] internal float m_Alpha = 1f;
         [SerializeField] internal bool m_Interactable = true;
-        [SerializeField] internal bool m_BlocksRaycasts = true;
 
         public float alpha { get => m_Alpha; set => m_Alpha = Mathf.Clamp01(value); }
         public bool interactable { get => m_Interactable; set => m_Interactable = value; }
-        public bool blocksRaycasts { get => m_BlocksRaycasts; set => m_BlocksRaycasts = value; }
     }
 
     [Serializable]
     public class RectOffset
     {
-        [SerializeField] internal int m_Left, m_Right, m_Top, m_Bottom;
-        public int left { get => m_Left; set => m_Left = value; }
-        public int right { get => m_Right; set => m_Right = value; }
+        [SerializeField] internal int m_Top, m_Bottom;
         public int top { get => m_Top; set => m_Top = value; }
         public int bottom { get => m_Bottom; set => m_Bottom = value; }
     }
@@ -95,9 +91,8 @@ namespace UnityEngine.UI
     [Serializable]
     public struct ColorBlock
     {
-        public Color normalColor { get; set; }
         public Color disabledColor { get; set; }
-        public static ColorBlock defaultColorBlock => new ColorBlock { normalColor = Color.white, disabledColor = new Color(0.78431374f, 0.78431374f, 0.78431374f, 0.5019608f) };
+        public static ColorBlock defaultColorBlock => new ColorBlock { disabledColor = new Color(0.78431374f, 0.78431374f, 0.78431374f, 0.5019608f) };
     }
 
     public class Selectable : Behaviour

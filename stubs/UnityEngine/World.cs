@@ -78,7 +78,6 @@ namespace UnityEngine
     {
         internal static readonly List<GameObject> All = new List<GameObject>();
         static readonly List<GameObject> _Roots = new List<GameObject>();
-        internal static readonly List<Component> Components = new List<Component>();
         static readonly Type[] _Tracked = { typeof(Collider2D), typeof(Rigidbody2D), typeof(AudioSource), typeof(Camera), typeof(Canvas) };
         static readonly Dictionary<Type, List<Component>> _ByType = _Tracked.ToDictionary(t => t, _ => new List<Component>());
 
@@ -97,7 +96,7 @@ namespace UnityEngine
             foreach (var go in All.ToList()) { go._Destroyed = true; foreach (var c in go._Components) c._Destroyed = true; }
             foreach (var go in All.ToList()) go.RaiseDestroyed();
             foreach (var list in _ByType.Values) list.Clear();
-            All.Clear(); _Roots.Clear(); Components.Clear(); Behaviours.Clear(); Coroutines.Clear(); _DestroyQueue.Clear(); Errors.Clear();
+            All.Clear(); _Roots.Clear(); Behaviours.Clear(); Coroutines.Clear(); _DestroyQueue.Clear(); Errors.Clear();
             Quiet = 0; Scene = 0; _FixedTime = 0;
         }
 
@@ -173,7 +172,6 @@ namespace UnityEngine
 
         internal static void ComponentAdded(Component c)
         {
-            Components.Add(c);
             foreach (var t in _Tracked) if (t.IsInstanceOfType(c)) _ByType[t].Add(c);
             if (c is MonoBehaviour mb) { mb._Msg = Messages.For(mb); Behaviours.Add(mb); }
             if (Quiet == 0 && c.gameObject.InScene) Activate(c);
@@ -222,7 +220,6 @@ namespace UnityEngine
         static void Forget(Component c)
         {
             c._Destroyed = true;
-            Components.Remove(c);
             foreach (var t in _Tracked) if (t.IsInstanceOfType(c)) _ByType[t].Remove(c);
             if (c is MonoBehaviour mb) Behaviours.Remove(mb);
         }
