@@ -60,8 +60,24 @@ namespace Tests
         [Fact]
         public void TheStageIsPlacedAheadAndReturnedBehind()
         {
+            // Played on with continues past x = 100, where every pool has handed its pieces out again.
             ToPlay();
-            Taps(5);
+            Game.TotalMoney = 10000;
+            var over = false;
+            UniRx.ObservableExtensions.Subscribe(Game.StreamStatus, s => over |= s == GameStatus.GameOver);
+            for (int i = 0; i < 40 && (over || Body.position.x < 100); i++)
+            {
+                if (over)
+                {
+                    over = false;
+                    CloseGameOver();
+                    Player.Wait(0.5f);
+                    Player.Click("Continue/Root/ButtonDecide");
+                    Player.Wait(2);
+                }
+                SaveManager.Instance.Game.AdPopupCount = 0;
+                Taps(5);
+            }
             var x = Body.position.x;
             foreach (var name in new[] { "MoneyGenerator", "ElectricGenerator", "GroundLightGenerator", "BuildingGenerator" })
             {

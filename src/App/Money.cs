@@ -120,7 +120,7 @@ namespace UnityGame.App
 		public	void	SetData(DataStage.MoneyData data)
 		{
 			_Amount		= data.Value;
-			var sprite	= GetComponentInChildren<SpriteRenderer>(true);
+			var sprite	= GetComponentInChildren<SpriteRenderer>();
 			sprite.sprite	= data.Sprite;
 		}
 	}

@@ -169,6 +169,7 @@ namespace UnityGame.App.Generator
         protected GameObject GetPool()
         {
             var go = _Pooler.Get();
+            go.transform.SetPositionX(_PrevX);  // Activation checks the new place, not the one it was left at.
             // Each unit gets a callback that returns it to this pool when it is invalidated.
             go.GetComponent<IPooler>().Activation(() => _Pooler.Free(go));
             return go;
