@@ -96,6 +96,25 @@ namespace Tests
             Assert.Equal(Color.white, rows[1].Find("TextName").GetComponent<Text>().color);
         }
 
+        [Fact]
+        public void TheRankingScreenFetchesAgainOnceTenMinutesHavePassed()
+        {
+            Seed(41, ("Ann", 500, false, "a"));
+            Start();
+            Player.Wait(1);
+            var names = new System.Collections.Generic.List<string>();
+            foreach (var wait in new[] { 0, 1, 601 })
+            {
+                Player.Wait(wait);
+                Player.Click("Top/Root/ButtonRanking");
+                Player.Wait(1);
+                names.Add(string.Join(",", Go("Canvas/Ranking/Root/Content").transform.Cast<Transform>().Select(r => Row(r).Item2)));
+                Player.Click("Ranking/Root/ButtonClose");
+                Seed(41, ("Ann", 500, false, "a"), ("Bob", 900, false, "b"));
+            }
+            Assert.Equal(new[] { "Ann", "Ann", "Bob,Ann" }, names);
+        }
+
         static (string, string, string) Row(Transform row) =>
             (row.Find("TextRank").GetComponent<Text>().text, row.Find("TextName").GetComponent<Text>().text, row.Find("TextScore").GetComponent<Text>().text);
 

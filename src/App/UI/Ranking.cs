@@ -150,7 +150,20 @@ namespace UnityGame.App.UI
 
 		private System.Collections.IEnumerator FetchNCMB()
 		{
-			yield return null;
+			var rank = UIManager.Instance.Ranking;
+
+			// Fetches again once its 10 minutes have passed; data that arrives while the screen is
+			// open rebuilds the rows.
+			rank.FetchTopRanker();
+			while (true)
+			{
+				yield return new WaitForSeconds(0.3f);
+				if (rank.IsUpdated)
+				{
+					StopCoroutine(_CreateList);
+					StartCoroutine(_CreateList = CreateList());
+				}
+			}
 		}
 		#endregion
 	}
