@@ -22,6 +22,7 @@ namespace Tests
             Assert.Contains($"TextMoney: \"100{TextData.MoneyUnit}\"", screen);
             Assert.Contains($"TextTotal: \"200{TextData.MoneyUnit}\"", screen);
             Assert.DoesNotContain($"TextScore: \"0{TextData.ScoreUnit}\"", screen);
+            Assert.Contains("Header/CharacterIcon: <Doll icon>", screen);
 
             var doll = GameObject.FindGameObjectWithTag(Tag.Player);
             Assert.InRange(doll.transform.position.x, 3.5f, 4.5f);

@@ -255,11 +255,11 @@ namespace Tests
             Player.Click("Canvas/Store/Root/ScrollView/Content/StoreItem(Clone)/ButtonBg");
             Assert.Equal(0, Game.CharacterId);
             Assert.True(items[0].Find("Selected").gameObject.activeSelf);
-            items[2].Find("ButtonBg").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            Player.Click("StoreItem(Clone)/ButtonBg#3");
             Player.Wait(0.5f);
             Assert.Contains("StorePopup/Root/TextCost: \"A very special doll.\\nIt cannot be bought.\"", Screen);
             Assert.DoesNotContain("StorePopup/Root/ButtonDecide", Screen);
-            Assert.Equal(0, Game.CharacterId);
+            Assert.Equal((20, 0), (Game.TotalMoney, Game.CharacterId));
             Start();
             Assert.Equal(20, SaveManager.Instance.Game.Money);
             Assert.Equal(new[] { 0, 1 }, SaveManager.Instance.Game.CharacterReleaseId);

@@ -41,7 +41,7 @@ namespace UnityGame.Scenes
 			Button("ButtonRegistered", canvas, "Ranking", 300, -800);
 			Node("NCMBTest", null, typeof(NCMBTest)).GetComponent<NCMBTest>().Set("_PlayRecorder", recorder);
 			Registered(canvas, recorder);
-			GameScene.Hud(Data<DataCharacter>("DataCharacter"));
+			GameScene.Hud(GameScene.Characters(Data<DataDoll>("DataDoll")));
 
 			Node("GameController", null, typeof(GameController)).GetComponent<GameController>().Set("_Data", Data<DataGame>("DataGame"));
 		}

@@ -30,15 +30,7 @@ namespace UnityGame.Scenes
 			var stage = Data<DataStage>("DataStage");
 			var doll = Data<DataDoll>("DataDoll");
 			var ad = Data<DataAd>("DataAd");
-			var characters = Data<DataCharacter>("DataCharacter");
-			foreach (var c in characters.Characteres)
-			{
-				c.Prefab = Doll(c.Name, doll);
-				c.SpriteStore = Blank(c.Name + " store");
-				c.SpriteStoreSmall = Blank(c.Name + " icon");
-				c.SpriteStoreLarge = Blank(c.Name + " large");
-				c.SpriteBg = Blank(c.Name + " bg");
-			}
+			var characters = Characters(doll);
 
 			Node("UIManager", null, typeof(UIManager));
 			Node("TextData", null, typeof(TextData)).GetComponent<TextData>().Set("_Json", Resources.Load<TextAsset>("Text"));
@@ -64,6 +56,21 @@ namespace UnityGame.Scenes
 			var particle = GameObject.CreatePrefab("SampleParticle", typeof(ParticleSystem), typeof(EffectParticle));
 			Node("EffectManager", null, typeof(EffectManager)).GetComponent<EffectManager>()
 				.Set("_Prefabs", new[] { new { Prefab = particle, Num = 2 } });
+		}
+
+		/// <summary> キャラクター: each with its doll and blank placeholder sprites </summary>
+		internal static DataCharacter Characters(DataDoll doll)
+		{
+			var characters = Data<DataCharacter>("DataCharacter");
+			foreach (var c in characters.Characteres)
+			{
+				c.Prefab = Doll(c.Name, doll);
+				c.SpriteStore = Blank(c.Name + " store");
+				c.SpriteStoreSmall = Blank(c.Name + " icon");
+				c.SpriteStoreLarge = Blank(c.Name + " large");
+				c.SpriteBg = Blank(c.Name + " bg");
+			}
+			return characters;
 		}
 
 		/// <summary>

@@ -101,11 +101,13 @@ namespace UnityEngine
             World.SceneObjects().Where(go => go.activeInHierarchy && (PathOf(go) == name || PathOf(go).EndsWith("/" + name)))
                 .Select(go => go.GetComponent<T>()).Where(c => c != null);
 
-        /// <summary>Clicks the button with that name or path (its end is enough); false if none could take the click.</summary>
+        /// <summary>Clicks the button with that name or path (its end is enough), or with `NAME#N` the N-th of them as `screen` lists them; false if none could take the click.</summary>
         public static bool Click(string name)
         {
-            var button = Named<Button>(name).FirstOrDefault(b => b.isActiveAndEnabled && b.IsInteractable());
-            if (button == null) { Print($"click {name}: no active, interactable button of that name"); return false; }
+            var n = name.LastIndexOf('#');
+            var button = n < 0 ? Named<Button>(name).FirstOrDefault(b => b.isActiveAndEnabled && b.IsInteractable())
+                : Named<Button>(name[..n]).Where(b => b.isActiveAndEnabled).ElementAtOrDefault(int.Parse(name[(n + 1)..]) - 1);
+            if (button == null || !button.IsInteractable()) { Print($"click {name}: no active, interactable button of that name"); return false; }
             button.Press();
             Frame();
             return true;
