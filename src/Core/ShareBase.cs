@@ -1,4 +1,3 @@
-using System.IO;
 using TwitterKit.Unity;
 using UnityEngine;
 using UnityEngine.Events;
@@ -8,24 +7,15 @@ namespace UnityGame.Core
 	/// <summary> シェアの基底 </summary>
 	public class ShareBase : MonoBehaviour
 	{
-		private const string ScreenshotName = "share.png";
-
 		/// <summary>
 		/// Composes a tweet through Twitter Kit, logging in first when there is no session; finished
 		/// runs when the composer is done, whatever the outcome.
 		/// </summary>
 		protected void Twitter(string text, bool withScreenshot, UnityAction finished)
 		{
-			var imageUri = string.Empty;
-			if (withScreenshot)
-			{
-				ScreenCapture.CaptureScreenshot(ScreenshotName);
-				imageUri = Path.Combine(Application.persistentDataPath, ScreenshotName);
-			}
-
 			UnityAction<TwitterSession> compose = session =>
 			{
-				TwitterKit.Unity.Twitter.Compose(session, imageUri, text, new string[0],
+				TwitterKit.Unity.Twitter.Compose(session, string.Empty, text, new string[0],
 					_ => finished(), _ => finished(), () => finished());
 			};
 

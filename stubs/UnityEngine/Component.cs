@@ -17,12 +17,10 @@ namespace UnityEngine
 
         public bool CompareTag(string t) => _GameObject.tag == t;
         public T GetComponent<T>() => _GameObject.GetComponent<T>();
-        public Component GetComponent(Type type) => _GameObject.GetComponent(type);
         public T[] GetComponents<T>() => _GameObject.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => _GameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => _GameObject.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => _GameObject.GetComponentInParent<T>();
-        public void SendMessage(string methodName, object value = null) => _GameObject.SendMessage(methodName, value);
         internal virtual void EngineEnable() { }
         internal virtual void EngineDisable() { }
     }
@@ -79,7 +77,6 @@ namespace UnityEngine
         }
 
         public void StopCoroutine(IEnumerator routine) { foreach (var c in World.Coroutines) if (c.Routine == routine) c.Done = true; }
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.Done = true; }
         public void StopAllCoroutines() { foreach (var c in World.Coroutines) if (c.Owner == this) c.Done = true; }
     }
 
@@ -160,7 +157,6 @@ namespace UnityEngine
         }
 
         public Vector3 localPosition { get => m_LocalPosition; set => m_LocalPosition = value; }
-        public Quaternion localRotation { get => m_LocalRotation; set => m_LocalRotation = value; }
         public Vector3 localScale { get => m_LocalScale; set => m_LocalScale = value; }
         public Vector3 localEulerAngles { get => m_LocalRotation.eulerAngles; set => m_LocalRotation = Quaternion.Euler(value); }
 
@@ -230,6 +226,5 @@ namespace UnityEngine
 
         public Vector3 anchoredPosition3D { get => m_LocalPosition; set => m_LocalPosition = value; }
         public Vector2 sizeDelta { get => m_SizeDelta; set => m_SizeDelta = value; }
-        public Rect rect => new Rect(-m_SizeDelta * 0.5f, m_SizeDelta);
     }
 }

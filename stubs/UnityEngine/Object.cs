@@ -6,7 +6,7 @@ using System.Linq;
 namespace UnityEngine
 {
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class CreateAssetMenuAttribute : Attribute { public string menuName { get; set; } public string fileName { get; set; } }
+    [AttributeUsage(AttributeTargets.Class)] public sealed class CreateAssetMenuAttribute : Attribute { public string menuName { get; set; } }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public sealed class RequireComponent : Attribute { public Type m_Type0; public RequireComponent(Type type) { m_Type0 = type; } }
     [AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
     [AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
@@ -16,7 +16,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Method)] public sealed class RuntimeInitializeOnLoadMethodAttribute : Attribute { public RuntimeInitializeOnLoadMethodAttribute(RuntimeInitializeLoadType type = RuntimeInitializeLoadType.AfterSceneLoad) { } }
 
     [Flags]
-    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
+    public enum HideFlags { HideAndDontSave = 61 }
 
     /// <summary>Base of every engine object; a destroyed object compares equal to null.</summary>
     public class Object
@@ -37,7 +37,6 @@ namespace UnityEngine
 
         /// <summary>Removes the object at the end of the frame.</summary>
         public static void Destroy(Object obj) { if (!IsNull(obj)) World.DestroyLater(obj); }
-        public static void Destroy(Object obj, float t) => Destroy(obj);
         public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) World.DestroyNow(obj); }
 
         public static void DontDestroyOnLoad(Object target)
@@ -60,8 +59,6 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Instantiate(original, null, false, null, null);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Instantiate(original, parent, false, null, null);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Cloner.Instantiate(original, parent, worldPositionStays, null, null);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Cloner.Instantiate(original, null, true, position, rotation);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Cloner.Instantiate(original, parent, true, position, rotation);
     }
 
@@ -72,15 +69,11 @@ namespace UnityEngine
         internal bool _DontDestroy;
         internal bool _IsPrefab;
         internal int _Scene;
-        internal event Action _OnDestroyed;
         Transform _Transform;
 
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
         public Transform transform => _Transform;
-        public GameObject gameObject => this;
-
-        public GameObject() : this("New Game Object") { }
 
         public GameObject(string name, params Type[] components)
         {
@@ -104,8 +97,6 @@ namespace UnityEngine
 
         internal bool IsPrefab => transform.root.gameObject._IsPrefab;
         internal bool InScene => !_Destroyed && !IsPrefab;
-        internal void RaiseDestroyed() { var d = _OnDestroyed; _OnDestroyed = null; d?.Invoke(); }
-        internal void AddDestroyedHandler(Action a) => _OnDestroyed += a;
 
         public bool activeSelf => _ActiveSelf;
         public bool activeInHierarchy => !_Destroyed && _ActiveSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
@@ -117,8 +108,6 @@ namespace UnityEngine
             _ActiveSelf = value;
             World.ApplyActivation(before);
         }
-
-        public bool CompareTag(string t) => tag == t;
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
         public Component AddComponent(Type type)

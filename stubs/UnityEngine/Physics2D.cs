@@ -24,7 +24,6 @@ namespace UnityEngine
         public RigidbodyType2D bodyType { get => m_BodyType; set => m_BodyType = value; }
         public Vector2 velocity { get; set; }
         public float angularVelocity { get; set; }
-        public Vector2 position => transform.position;
         public float rotation => transform.eulerAngles.z;
 
         /// <summary>From the first box or circle on the body; a unit box without one.</summary>
@@ -77,10 +76,8 @@ namespace UnityEngine
         static int _NextId;
         internal readonly int Id = ++_NextId;
         [SerializeField] internal bool m_IsTrigger;
-        [SerializeField] internal Vector2 m_Offset;
 
         public bool isTrigger { get => m_IsTrigger; set => m_IsTrigger = value; }
-        public Vector2 offset { get => m_Offset; set => m_Offset = value; }
         public Rigidbody2D attachedRigidbody { get { for (var t = transform; t != null; t = t.parent) { var b = t.GetComponent<Rigidbody2D>(); if (b != null) return b; } return null; } }
         public abstract Bounds bounds { get; }
     }
@@ -101,7 +98,7 @@ namespace UnityEngine
                 for (int i = 0; i < 4; i++)
                 {
                     var corner = new Vector2((i & 1) == 0 ? -0.5f : 0.5f, i < 2 ? -0.5f : 0.5f);
-                    var p = (Vector2)(pos + rot * Vector3.Scale(scale, Vector2.Scale(corner, m_Size) + m_Offset));
+                    var p = (Vector2)(pos + rot * Vector3.Scale(scale, Vector2.Scale(corner, m_Size)));
                     min = new Vector2(Mathf.Min(min.x, p.x), Mathf.Min(min.y, p.y));
                     max = new Vector2(Mathf.Max(max.x, p.x), Mathf.Max(max.y, p.y));
                 }
@@ -121,7 +118,7 @@ namespace UnityEngine
             {
                 var s = transform.lossyScale;
                 var r = m_Radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Abs(s.y));
-                return new Bounds(transform.TransformPoint(m_Offset), new Vector3(r * 2f, r * 2f, 0f));
+                return new Bounds(transform.position, new Vector3(r * 2f, r * 2f, 0f));
             }
         }
     }

@@ -8,10 +8,8 @@ namespace UnityEngine
     public sealed class Camera : Behaviour
     {
         [SerializeField] internal float m_OrthographicSize = 5f;
-        [SerializeField] internal bool m_Orthographic = true;
 
         public float orthographicSize { get => m_OrthographicSize; set => m_OrthographicSize = value; }
-        public bool orthographic { get => m_Orthographic; set => m_Orthographic = value; }
         public float aspect => (float)Screen.width / Screen.height;
 
         /// <summary>The first enabled camera tagged MainCamera.</summary>
@@ -86,12 +84,9 @@ namespace UnityEngine
     {
         [SerializeField] internal bool m_Enabled = true;
         [SerializeField] internal int m_SortingOrder;
-        [SerializeField] internal int m_SortingLayerID;
 
         public bool enabled { get => m_Enabled; set => m_Enabled = value; }
         public int sortingOrder { get => m_SortingOrder; set => m_SortingOrder = value; }
-        public int sortingLayerID { get => m_SortingLayerID; set => m_SortingLayerID = value; }
-        public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
     }
 
     public sealed class SpriteRenderer : Renderer
@@ -104,7 +99,7 @@ namespace UnityEngine
         public Color color { get => m_Color; set => m_Color = value; }
         public Vector2 size { get => m_Size; set => m_Size = value; }
 
-        public override Bounds bounds
+        public Bounds bounds
         {
             get
             {
@@ -126,7 +121,6 @@ namespace UnityEngine
         {
             readonly ParticleSystem _System;
             internal MainModule(ParticleSystem s) { _System = s; }
-            public float duration { get => _System.m_Duration; set => _System.m_Duration = value; }
             public int maxParticles { get => _System.m_MaxParticles; set => _System.m_MaxParticles = value; }
         }
 

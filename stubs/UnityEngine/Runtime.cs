@@ -187,12 +187,6 @@ namespace UnityEngine
             return obj;
         }
     }
-
-    /// <summary>Stand-in API: writes the shown screen to a file in place of a picture.</summary>
-    public static class ScreenCapture
-    {
-        public static void CaptureScreenshot(string filename) => File.WriteAllText(Path.Combine(Application.persistentDataPath, filename), Player.ScreenText());
-    }
 }
 
 namespace UnityEngine.SceneManagement
@@ -209,7 +203,6 @@ namespace UnityEngine.SceneManagement
         static int _Active = -1;
 
         public static void LoadScene(int buildIndex) => _Pending = buildIndex;
-        public static void LoadScene(string name) => _Pending = Player.SceneIndex(name);
         public static Scene GetActiveScene() => new Scene { buildIndex = _Active, name = _Active >= 0 ? Player.Scenes[_Active].Name : "" };
 
         internal static void Reset() { _Pending = -1; _Active = -1; }
@@ -235,7 +228,6 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
-    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
     public class UnityEvent
     {
@@ -249,7 +241,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction<T0>> _Calls = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) => _Calls.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => _Calls.Remove(call);
         public void Invoke(T0 arg) { foreach (var c in _Calls.ToList()) c(arg); }
     }
 }

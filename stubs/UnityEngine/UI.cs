@@ -5,17 +5,15 @@ using UnityEngine.Events;
 
 namespace UnityEngine
 {
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+    public enum TextAnchor { UpperCenter = 1, MiddleCenter = 4 }
 
     public sealed class Canvas : Behaviour
     {
         [SerializeField] internal int m_SortingLayerID;
-        [SerializeField] internal int m_SortingOrder;
         [SerializeField] internal Camera m_Camera;
 
         public Camera worldCamera { get => m_Camera; set => m_Camera = value; }
         public int sortingLayerID { get => m_SortingLayerID; set => m_SortingLayerID = value; }
-        public int sortingOrder { get => m_SortingOrder; set => m_SortingOrder = value; }
         public string sortingLayerName => SortingLayer.IDToName(m_SortingLayerID);
     }
 
@@ -97,7 +95,7 @@ namespace UnityEngine.UI
 
     public class Selectable : Behaviour
     {
-        public enum Transition { None, ColorTint, SpriteSwap, Animation }
+        public enum Transition { None, ColorTint }
 
         [SerializeField] internal bool m_Interactable = true;
         [SerializeField] internal ColorBlock m_Colors = ColorBlock.defaultColorBlock;

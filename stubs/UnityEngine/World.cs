@@ -94,7 +94,6 @@ namespace UnityEngine
         internal static void Reset()
         {
             foreach (var go in All.ToList()) { go._Destroyed = true; foreach (var c in go._Components) c._Destroyed = true; }
-            foreach (var go in All.ToList()) go.RaiseDestroyed();
             foreach (var list in _ByType.Values) list.Clear();
             All.Clear(); _Roots.Clear(); Behaviours.Clear(); Coroutines.Clear(); _DestroyQueue.Clear(); Errors.Clear();
             Quiet = 0; Scene = 0; _FixedTime = 0;
@@ -205,7 +204,6 @@ namespace UnityEngine
                     foreach (var c in g._Components) Forget(c);
                     All.Remove(g);
                 }
-                foreach (var g in tree) g.RaiseDestroyed();
             }
             else if (obj is Component comp)
             {
