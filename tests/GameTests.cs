@@ -296,10 +296,11 @@ namespace Tests
         public void AMissingSaveFileStartsFromDefaultsAndIsWritten()
         {
             Start();
-            Assert.True(System.IO.File.Exists(System.IO.Path.Combine(Data, "save.dat")));
             Assert.Equal(new[] { 0 }, SaveManager.Instance.Game.CharacterReleaseId);
             Assert.NotEmpty(SaveManager.Instance.Game.Guid);
             Assert.True(SaveManager.Instance.Config.IsSound);
+            Player.Wait(1);
+            Assert.True(System.IO.File.Exists(System.IO.Path.Combine(Data, "save.dat")));
         }
     }
 }

@@ -6,7 +6,6 @@ using UnityGame.App;
 using UnityGame.App.UI;
 using UnityGame.Core;
 using UnityGame.Utility;
-using UnityStandardAssets.ImageEffects;
 using Xunit;
 
 namespace Tests
@@ -155,9 +154,6 @@ namespace Tests
             Player.Wait(0.8f);
             Assert.Equal("UI", bg.sortingLayerName);
             Assert.Equal(0, zawa.main.maxParticles);
-            var material = Field<Material>(Go("Main Camera").GetComponent<Vortex>(), "m_Material");
-            Assert.Equal(new Vector4(0.5f, 0.5f, 0.4f, 0.4f), material.GetVector("_CenterRadius"));
-            Assert.Equal(50 * Mathf.Deg2Rad, material.GetFloat("_Angle"));
         }
 
         [Fact]

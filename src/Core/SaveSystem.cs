@@ -37,12 +37,7 @@ namespace UnityGame.Core
 		//------------------------------------------
 		protected virtual void Awake()
 		{
-			// Kept across scenes; a second one from another scene removes itself.
-			if (Instance != this)
-			{
-				Destroy(gameObject);
-				return;
-			}
+			// Kept across scenes.
 			DontDestroyOnLoad(gameObject);
 
 			Load();
@@ -51,20 +46,13 @@ namespace UnityGame.Core
 		/// <summary> 読み込み </summary>
 		private void Load()
 		{
-			// No file means the defaults stay; they are written at once so the next start reads
-			// the same data.
-			var isExist = File.Exists(FilePath);
-			if (isExist)
+			// No file means the defaults stay.
+			if (File.Exists(FilePath))
 			{
 				LoadJson(Decrypt(File.ReadAllBytes(FilePath)));
 			}
 
 			CompletedLoad();
-
-			if (!isExist)
-			{
-				Save();
-			}
 		}
 
 		/// <summary> 保存 </summary>

@@ -27,12 +27,7 @@ namespace UnityGame.Core
 		//------------------------------------------
 		protected virtual void Awake()
 		{
-			// Kept across scenes; a second one from another scene removes itself.
-			if (Instance != this)
-			{
-				Destroy(gameObject);
-				return;
-			}
+			// Kept across scenes.
 			DontDestroyOnLoad(gameObject);
 
 			_BgmSource = gameObject.AddComponent<AudioSource>();

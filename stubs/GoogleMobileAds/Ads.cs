@@ -4,7 +4,7 @@ using UnityEngine;
 
 namespace GoogleMobileAds.Api
 {
-    public enum AdPosition { Top, Bottom, TopLeft, TopRight, BottomLeft, BottomRight, Center }
+    public enum AdPosition { Bottom, Center }
 
     public class AdSize
     {
@@ -20,7 +20,7 @@ namespace GoogleMobileAds.Api
         public class Builder { public AdRequest Build() => new AdRequest(); }
     }
 
-    public class AdFailedToLoadEventArgs : EventArgs { public string Message { get; set; } }
+    public class AdFailedToLoadEventArgs : EventArgs { }
     public class CustomNativeEventArgs : EventArgs { }
 
     /// <summary>Stand-in settings: the ad unit whose loads fail (a test sets it).</summary>
@@ -36,7 +36,7 @@ namespace GoogleMobileAds.Api
                 if (unit == FailingUnit)
                 {
                     Player.Print($"[ads] {unit}: load failed");
-                    failed(new AdFailedToLoadEventArgs { Message = "No fill" });
+                    failed(new AdFailedToLoadEventArgs());
                 }
                 else loaded();
             });
@@ -45,26 +45,23 @@ namespace GoogleMobileAds.Api
     public class BannerView
     {
         readonly string _Id, _Place;
-        bool _Loaded, _Shown, _Destroyed;
+        bool _Loaded, _Shown;
 
-        public event EventHandler<EventArgs> OnAdLoaded;
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
 
         public BannerView(string adUnitId, AdSize adSize, AdPosition position) { _Id = adUnitId; _Place = $"{adSize.Width}x{adSize.Height} at {position}"; }
         public BannerView(string adUnitId, AdSize adSize, int x, int y) { _Id = adUnitId; _Place = $"{adSize.Width}x{adSize.Height} at ({x}, {y})"; }
 
         public void LoadAd(AdRequest request) =>
-            AdStandIn.Load(_Id, () => { if (_Destroyed) return; _Loaded = true; Refresh(); OnAdLoaded?.Invoke(this, EventArgs.Empty); },
-                args => { if (!_Destroyed) OnAdFailedToLoad?.Invoke(this, args); });
+            AdStandIn.Load(_Id, () => { _Loaded = true; Refresh(); }, args => OnAdFailedToLoad?.Invoke(this, args));
 
         public void Show() { _Shown = true; Refresh(); }
         public void Hide() { _Shown = false; Refresh(); }
-        public void Destroy() { _Destroyed = true; _Shown = false; Refresh(); }
 
         void Refresh()
         {
             var key = "ad " + _Id;
-            if (_Shown && _Loaded && !_Destroyed) Player.Shown[key] = $"ad: {_Id} {_Place}"; else Player.Shown.Remove(key);
+            if (_Shown && _Loaded) Player.Shown[key] = $"ad: {_Id} {_Place}"; else Player.Shown.Remove(key);
         }
     }
 
@@ -74,15 +71,12 @@ namespace GoogleMobileAds.Api
         readonly string _Id;
         bool _Loaded, _Destroyed;
 
-        public event EventHandler<EventArgs> OnAdLoaded;
-        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
         public event EventHandler<EventArgs> OnAdClosed;
 
         public InterstitialAd(string adUnitId) { _Id = adUnitId; }
 
         public void LoadAd(AdRequest request) =>
-            AdStandIn.Load(_Id, () => { if (_Destroyed) return; _Loaded = true; OnAdLoaded?.Invoke(this, EventArgs.Empty); },
-                args => { if (!_Destroyed) OnAdFailedToLoad?.Invoke(this, args); });
+            AdStandIn.Load(_Id, () => { if (!_Destroyed) _Loaded = true; }, _ => { });
 
         public bool IsLoaded() => _Loaded && !_Destroyed;
 

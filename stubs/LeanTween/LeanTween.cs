@@ -40,7 +40,7 @@ public class LTDescr
     /// <summary>Advances by dt; false once finished.</summary>
     internal bool Update(float dt)
     {
-        if (Target != null && Target._IsGone()) return false;
+        if (!ReferenceEquals(Target, null) && Target == null) return false;  // the target was destroyed
         if (Delay > 0f) { Delay -= dt; if (Delay > 0f) return true; dt = -Delay; Delay = 0f; }
         if (!Started) { Started = true; if (Read != null) From = Read(); }
         Passed += dt;
@@ -63,11 +63,6 @@ public class LTDescr
         Write?.Invoke(v);
         OnUpdate?.Invoke(v);
     }
-}
-
-internal static class LeanTweenTargetExtension
-{
-    internal static bool _IsGone(this GameObject go) => go == null;
 }
 
 public class LeanTween

@@ -14,12 +14,11 @@ namespace NCMB
         public NCMBException(string message) : base(message) { }
     }
 
-    /// <summary>Stand-in settings: a test can make the backend refuse saves or queries.</summary>
+    /// <summary>Stand-in settings: a test can make the backend refuse saves.</summary>
     public static class NCMBStandIn
     {
         public static bool FailSaves { get; set; }
-        public static bool FailQueries { get; set; }
-        static NCMBStandIn() { PlayerLoop.Reset += () => FailSaves = FailQueries = false; }
+        static NCMBStandIn() { PlayerLoop.Reset += () => FailSaves = false; }
 
         internal static string FilePath => Path.Combine(Application.persistentDataPath, "ncmb.json");
 
@@ -138,8 +137,7 @@ namespace NCMB
         /// <summary>Answers at once.</summary>
         public void Find(NCMBQueryCallback<T> callback)
         {
-            if (NCMBStandIn.FailQueries) callback(null, new NCMBException("E500 query failed"));
-            else callback(Run(), null);
+            callback(Run(), null);
         }
 
         /// <summary>Answers on the next frame.</summary>

@@ -9,11 +9,7 @@ namespace TwitterKit.Unity
         public string userName { get; internal set; }
     }
 
-    public class ApiError
-    {
-        public int code { get; internal set; }
-        public string message { get; internal set; }
-    }
+    public class ApiError { }
 
     public class Twitter
     {
@@ -25,9 +21,7 @@ namespace TwitterKit.Unity
         public static void LogIn(Action<TwitterSession> successCallback, Action<ApiError> failureCallback)
         {
             _Twitter.LogIn();
-            var session = _Twitter.Session();
-            if (session != null) successCallback?.Invoke(session);
-            else failureCallback?.Invoke(new ApiError { code = 401, message = "log-in failed" });
+            successCallback?.Invoke(_Twitter.Session());
         }
 
         public static void Compose(TwitterSession session, string imageUri, string text, string[] hashtags,
@@ -55,8 +49,7 @@ namespace TwitterKit.Internal
 
         public void Compose(Unity.TwitterSession session, string imageUri, string text, string[] hashtags)
         {
-            var tags = hashtags == null || hashtags.Length == 0 ? "" : " " + string.Join(" ", hashtags);
-            Player.Print($"[Twitter] tweet by @{session?.userName}: {text}{tags}{(string.IsNullOrEmpty(imageUri) ? "" : " [image " + imageUri + "]")}");
+            Player.Print($"[Twitter] tweet by @{session?.userName}: {text}");
         }
     }
 }

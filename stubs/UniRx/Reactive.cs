@@ -24,7 +24,7 @@ namespace UniRx
         public bool Equals(Unit other) => true;
     }
 
-    public enum FrameCountType { Update, FixedUpdate, EndOfFrame }
+    public enum FrameCountType { Update }
 
     internal sealed class Disposable : IDisposable
     {

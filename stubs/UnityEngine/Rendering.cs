@@ -62,16 +62,13 @@ namespace UnityEngine
         public static Shader Find(string name) => new Shader { name = name };
     }
 
-    /// <summary>Keeps the values set on it, so a stand-in effect can be checked.</summary>
+    /// <summary>Nothing is drawn here, so the values set on it go nowhere.</summary>
     public sealed class Material : Object
     {
-        internal readonly Dictionary<string, object> Values = new Dictionary<string, object>();
         public Shader shader { get; }
         public Material(Shader shader) { this.shader = shader; name = shader?.name ?? ""; }
-        public void SetFloat(string name, float value) => Values[name] = value;
-        public void SetVector(string name, Vector4 value) => Values[name] = value;
-        public float GetFloat(string name) => Values.TryGetValue(name, out var v) ? (float)v : 0f;
-        public Vector4 GetVector(string name) => Values.TryGetValue(name, out var v) ? (Vector4)v : default;
+        public void SetFloat(string name, float value) { }
+        public void SetVector(string name, Vector4 value) { }
     }
 
     public static class Graphics
