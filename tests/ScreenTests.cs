@@ -53,7 +53,7 @@ namespace Tests
         }
 
         [Fact]
-        public void APopupTakesClicksAfterItsFadeClosesOnceAndCallsBackAfterClosing()
+        public void APopupTakesClicksAfterItsFadeClosesOnceCallsBackAfterClosingAndStaysWhenReopenedWhileClosing()
         {
             Start();
             Player.Wait(1);
@@ -70,6 +70,13 @@ namespace Tests
             Player.Wait(0.2f);
             Assert.Equal(1, closed);
             Assert.DoesNotContain("AdPopup/Root", Screen);
+            Player.Click("Top/Root/ButtonRanking");
+            Player.Wait(0.5f);
+            Player.Click("Ranking/Root/ButtonClose");
+            Player.Wait(0.1f);
+            Player.Click("Top/Root/ButtonRanking");
+            Player.Wait(1);
+            Assert.Contains("Ranking/Root/ButtonClose [button]", Screen);
         }
 
         [Fact]

@@ -86,6 +86,7 @@ namespace UnityGame.App.Sample
 			var rectTransform = _UI.GetRectTransform ();
 			// The panel starts one canvas width to the right and tweens to x = 0 over AnimSec (0.1
 			// seconds).
+			LeanTween.cancel (rectTransform);
 			rectTransform.SetAnchoredPositionX (_CanvasSize.x);
 			LeanTween.moveX (rectTransform, 0f, AnimSec);
 		}

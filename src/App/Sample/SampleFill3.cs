@@ -42,6 +42,7 @@ namespace UnityGame.App.Sample
 			var rectTransform = _UI.GetRectTransform ();
 			// The panel starts one canvas height up and ends at y = 0; closing reverses this and
 			// calls cb only when the tween completes.
+			LeanTween.cancel (rectTransform);
 			rectTransform.SetAnchoredPositionY (_CanvasSize.y);
 			LeanTween.moveY (rectTransform, 0f, AnimSec);
 		}

@@ -210,7 +210,9 @@ namespace UnityGame.Core.UI
 		{
 			if (_CanvasGroup != null)
 			{
-				// Input stays blocked until the fade-in has completed.
+				// Input stays blocked until the fade-in has completed. A close fade still running
+				// is stopped, so it cannot hide the popup again.
+				LeanTween.cancel(_CanvasGroup.gameObject);
 				_CanvasGroup.interactable = false;
 				_CanvasGroup.alpha = 0;
 
