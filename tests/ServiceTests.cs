@@ -30,6 +30,11 @@ namespace Tests
             Player.Wait(0.5f);
             Assert.Contains("RankingRegistered/Root/ButtonDecide [button]", Screen);
             NCMBStandIn.FailSaves = false;
+            NCMBStandIn.FailQueries = true;
+            Player.Click("RankingRegistered/Root/ButtonDecide");
+            Player.Wait(0.5f);
+            Assert.Contains("RankingRegistered/Root/ButtonDecide [button]", Screen);
+            NCMBStandIn.FailQueries = false;
             Player.Click("RankingRegistered/Root/ButtonDecide");
             Player.Wait(0.5f);
             Assert.Contains("Content/RankingElement(Clone)/TextName: \"Zed\"", Screen);

@@ -176,12 +176,16 @@ namespace UnityGame.App
 			 	var query	= new NCMBQuery<NCMBObject>(ClassName);
 			 	query.WhereEqualTo("UserId",record.Guid);
 				// Reuses this user's existing row so each id keeps one entry. A failed lookup
-				// calls neither success nor failure.
+				// calls failure.
 				query.Find((List<NCMBObject> objList ,NCMBException e)=>
 				{
 					if (e == null)
 					{
 						SaveAsync( objList.Count > 0 ? objList[0] : null);
+					}
+					else
+					{
+						failure.Invoke();
 					}
 				});
 			 }

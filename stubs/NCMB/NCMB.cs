@@ -14,11 +14,12 @@ namespace NCMB
         public NCMBException(string message) : base(message) { }
     }
 
-    /// <summary>Stand-in settings: a test can make the backend refuse saves.</summary>
+    /// <summary>Stand-in settings: a test can make the backend refuse saves or queries.</summary>
     public static class NCMBStandIn
     {
         public static bool FailSaves { get; set; }
-        static NCMBStandIn() { PlayerLoop.Reset += () => FailSaves = false; }
+        public static bool FailQueries { get; set; }
+        static NCMBStandIn() { PlayerLoop.Reset += () => FailSaves = FailQueries = false; }
 
         internal static string FilePath => Path.Combine(Application.persistentDataPath, "ncmb.json");
 
@@ -137,7 +138,8 @@ namespace NCMB
         /// <summary>Answers at once.</summary>
         public void Find(NCMBQueryCallback<T> callback)
         {
-            callback(Run(), null);
+            if (NCMBStandIn.FailQueries) callback(null, new NCMBException("E500 query failed"));
+            else callback(Run(), null);
         }
 
         /// <summary>Answers on the next frame.</summary>
