@@ -41,6 +41,12 @@ namespace UnityGame.Core.UI
 		{
 			// The starting alpha is set here so a button that begins disabled is dimmed from its
 			// first frame.
+			if (_Button == null)
+			{
+				// 親がボタンでない場合は破棄済み
+				return;
+			}
+
 			if (_Button.interactable)
 			{
 				// ボタンがクリック可能な場合

@@ -26,6 +26,7 @@ namespace UnityGame.Core.UI
 			{
 				// 親がボタンでない場合は破棄
 				Object.Destroy(this);
+				return;
 			}
 
 			_Text = GetComponent<Text>();
