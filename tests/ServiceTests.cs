@@ -318,6 +318,12 @@ namespace Tests
             Assert.Contains("[ads] interstitial YOUR_INTERSTITIAL_AD_UNIT_ID shown", Player.Printed);
             Assert.Contains("[ads] interstitial YOUR_INTERSTITIAL_AD_UNIT_ID closed", Player.Printed);
             Assert.True(Field<GoogleMobileAds.Api.InterstitialAd>(Object.FindObjectOfType<AdInterstitial>(), "_Interstitial").IsLoaded());
+            GoogleMobileAds.Api.AdStandIn.FailingUnit = "YOUR_INTERSTITIAL_AD_UNIT_ID";
+            AdInterstitial.Show();
+            Player.Wait(0.1f);
+            var failed = Field<GoogleMobileAds.Api.InterstitialAd>(Object.FindObjectOfType<AdInterstitial>(), "_Interstitial");
+            AdInterstitial.Show();
+            Assert.True(Field<bool>(failed, "_Destroyed"));
 
             Start();
             Player.Wait(1);

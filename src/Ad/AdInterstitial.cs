@@ -55,8 +55,9 @@ namespace UnityGame.Ad
 			if (_Instance._Interstitial != null && _Instance._Interstitial.IsLoaded ()) {
 				_Instance._Interstitial.Show ();
 			} else {
-				// If the ad is not ready, this call only starts a new load and shows nothing; a
+				// If the ad is not ready, this call drops it, starts a new load and shows nothing; a
 				// later Show is needed.
+				_Instance._Interstitial?.Destroy ();
 				_Instance.LoadRequest ();
 			}
 		}
