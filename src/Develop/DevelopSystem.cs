@@ -23,7 +23,7 @@ namespace UnityGame.Develop
             public int MaxValue { get; set; } = 2;
             public delegate string DelegateText();
             public DelegateText GetText { get; set; }
-            public Subject<int> StreamChangeValue { get; } = new Subject<int>();
+            public Subject<int> StreamChangeValue { get; set; } = new Subject<int>();
         }
 
         /// <summary>
@@ -73,6 +73,7 @@ namespace UnityGame.Develop
         public void RemoveEventChangeValue(ContentId id)
         {
             _DebugSetting[(int)id].StreamChangeValue.Dispose();
+            _DebugSetting[(int)id].StreamChangeValue = new Subject<int>();
         }
 
         public void SetValue(ContentId id, int value)
@@ -99,6 +100,7 @@ namespace UnityGame.Develop
         private void Start()
         {
             _OldTime = Time.realtimeSinceStartup;
+            _Canvas = GetComponentInChildren<Canvas>();
             SetSetting();
         }
 

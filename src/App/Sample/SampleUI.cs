@@ -31,10 +31,10 @@ namespace UnityGame.App.Sample
 			Observable
 				.Interval (System.TimeSpan.FromSeconds (1.0))
 				.Subscribe (_ => {
-					// The first value sent is 0, counting up by one each second; it never stops
-					// while the app runs.
+					// The first value sent is 0, counting up by one each second, until this object
+					// is destroyed.
 					_StreamScore.OnNext (score++);
-				});
+				}).AddTo (gameObject);
 		}
 
 		public IObservable<int> GetScore ()

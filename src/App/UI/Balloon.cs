@@ -27,7 +27,6 @@ namespace UnityGame.App.UI
 
             // Any other result stops the animator and cancels a pending delayed start.
             stream
-                .Where(_=>animator.enabled == true)
                 .Where(s => s != ResultStatus.Continue)
                 .Subscribe( _=>
                 {

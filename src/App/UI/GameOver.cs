@@ -119,13 +119,12 @@ namespace UnityGame.App.UI
 				});
 
 				// Averages three random draws to set the next gap. For example, with interval 5
-				// and draws 2, 3 and 4, the average is 9/5 = 1.8, which rounds to 2, and 1 is
-				// stored.
+				// and draws 2, 3 and 4, the average is 9/3 = 3, and 2 is stored.
 				var interval = _DataAd.GameOverPopupAdInterval;
 				var average = (Utility.Utility.GetRandom(interval)
 						+ Utility.Utility.GetRandom(interval)
 						+ Utility.Utility.GetRandom(interval))
-					/ (float)interval;
+					/ 3f;
 
 				var save = SaveManager.Instance;
 				save.Game.AdPopupCount = Mathf.RoundToInt(average) - 1;

@@ -59,7 +59,7 @@ namespace UnityGame.Core.UI
 			_CanvasGroup = _UI.GetComponent<CanvasGroup>();
 
 			var uiCanvas = ui.GetComponent<CanvasScaler>();
-			uiCanvas = uiCanvas ?? ui.GetComponentInParent<CanvasScaler>();
+			uiCanvas = uiCanvas ? uiCanvas : ui.GetComponentInParent<CanvasScaler>();
 
 			if (uiCanvas)
 			{
