@@ -75,7 +75,7 @@ namespace UnityGame.Ad
 		{
 			// Width to height ratio of 0.5 or less counts as a tall screen, for example 1125/2436
 			// ≈ 0.46. Rotating to landscape makes this false.
-			return ((float)Screen.width / (float)Screen.height) <= 0.5f;
+			return ((float)Screen.width / Screen.height) <= 0.5f;
 		}
 	}
 }

@@ -61,7 +61,7 @@ namespace UnityGame.App
                             });
                         }
 
-                        act = (LegType)(((int)act == 0) ? 1 : 0);
+                        act = act == LegType.Left ? LegType.Right : LegType.Left;
                         _StreamActLeg.OnNext(act);
                     }
                 };

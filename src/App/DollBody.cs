@@ -24,7 +24,7 @@ namespace UnityGame.App
             // changes.
             _Update = () =>
             {
-                _StreamPosition.Value = (Vector2)transform.position;
+                _StreamPosition.Value = transform.position;
             };
         }
     }

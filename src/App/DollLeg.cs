@@ -38,7 +38,7 @@ namespace UnityGame.App
 					motor.motorSpeed = -data.ForeLeg.Speed; // 速度
 					hinge.motor = motor;
 					// 重さ
-					rigid.mass = (float)data.ForeLeg.Mass;
+					rigid.mass = data.ForeLeg.Mass;
 				});
 			// 対象でない時
 			stream
@@ -53,7 +53,7 @@ namespace UnityGame.App
 					motor.motorSpeed = data.HideLeg.Speed; // 速度
 					hinge.motor = motor;
 					// 重さ
-					rigid.mass = (float)data.HideLeg.Mass;
+					rigid.mass = data.HideLeg.Mass;
 				});
 			// 足音
 			this.OnCollisionEnter2DAsObservable()

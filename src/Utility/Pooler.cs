@@ -26,7 +26,7 @@ namespace UnityGame.Utility
 
             for (int i = 0; i < num; ++i)
             {
-                GameObject go = GameObject.Instantiate(_Original) as GameObject;
+                GameObject go = GameObject.Instantiate(_Original);
                 // False keeps the prefab's local position, rotation and scale under the parent.
                 go.transform.SetParent(_Parent, false);
                 go.SetActive(false);
@@ -44,7 +44,7 @@ namespace UnityGame.Utility
             else
             {
                 // A new object joins the pool only once it is passed to Free.
-                go = GameObject.Instantiate(_Original) as GameObject;
+                go = GameObject.Instantiate(_Original);
                 go.transform.SetParent(_Parent, false);
             }
 

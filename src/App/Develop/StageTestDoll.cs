@@ -26,7 +26,7 @@ namespace UnityGame.App.Develop
             {
                 transform.AddPositionX(_Speed * Time.deltaTime);
                 
-                _StreamPosition.Value = (Vector2)transform.position;
+                _StreamPosition.Value = transform.position;
             };
         }
 

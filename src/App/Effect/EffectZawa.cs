@@ -33,7 +33,7 @@ namespace UnityGame.App.Effect
 			game.StreamScore
 				.Select(_ => game.Score)
 				.Where(score => score >= _Data.ZawaStartScore)
-				.Select(score => (float)(score - _Data.ZawaStartScore))
+				.Select(score => score - _Data.ZawaStartScore)
 				.Subscribe(score =>
 				{
 					// Scales with the score past ZawaStartScore, capped at MaxParticle. For

@@ -19,7 +19,7 @@ namespace UnityGame.App.UI
 			// ゲーム開始
 			Singleton<GameController>.Instance.StreamStatus
 				.Where(_ => canvas.enabled == false)
-				.Where(s => (int)s < (int)GameStatus.GameOver)
+				.Where(s => s < GameStatus.GameOver)
 				.Subscribe(_ =>
 				{
 					canvas.enabled = true;
@@ -28,7 +28,7 @@ namespace UnityGame.App.UI
 			// ゲーム終了
 			UIManager.Instance.StreamResult
 				.Where(_ => canvas.enabled == true)
-				.Where(s => (int)s >= (int)ResultStatus.Result)
+				.Where(s => s >= ResultStatus.Result)
 				.Delay(System.TimeSpan.FromSeconds(1))
 				.Subscribe(_ =>
 				{
