@@ -24,7 +24,7 @@ namespace UnityGame.App
         private void Start()
         {
             // GameOverした際
-            var stream = UnityGame.Core.Singleton<GameController>.Instance.StreamStatus;
+            var stream = Singleton<GameController>.Instance.StreamStatus;
             stream
             .Where(s => s == GameStatus.Cleanup)
             .Where(s => gameObject.activeSelf)
@@ -70,7 +70,7 @@ namespace UnityGame.App
         /// </summary>
         private void Start()
         {
-            var stream = UnityGame.Core.Singleton<GameController>.Instance.StreamStatus;
+            var stream = Singleton<GameController>.Instance.StreamStatus;
             System.IDisposable dispose = null;
 
             stream
@@ -115,7 +115,7 @@ namespace UnityGame.App
         private void Start()
         {
             // GameOverした際
-            var stream = UnityGame.Core.Singleton<GameController>.Instance.StreamStatus;
+            var stream = Singleton<GameController>.Instance.StreamStatus;
             stream
             .Where(s => s == GameStatus.Cleanup)
             .Where(s => gameObject.activeSelf)

@@ -317,7 +317,7 @@ namespace UnityGame.App.Generator
                         var go = GetPool();
                         // Each coin lands at a random x inside its own spacing slot, so there is
                         // at most one coin per slot.
-                        go.transform.SetPositionX(UnityEngine.Random.Range(_PrevX, _PrevX + _Data.MoneyDistance));
+                        go.transform.SetPositionX(Random.Range(_PrevX, _PrevX + _Data.MoneyDistance));
                         _PrevX += _Data.MoneyDistance;
 
                         // This is a weighted pick. With weights {50, 30, 20} and a roll of 65, it

@@ -17,7 +17,7 @@ namespace UnityGame.App.Gimmick
         private const float RemoveDistance = -10f;  // プレイヤーから　削除距離（モノが通り過ぎたら　座標原点に戻す）
 
         private Rigidbody2D _Rigid;  // 物理演算
-        private System.IDisposable _StreamPosition;  // プレイヤーの座標位置
+        private IDisposable _StreamPosition;  // プレイヤーの座標位置
 
         /// <summary>
         /// 起動時

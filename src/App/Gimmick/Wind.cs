@@ -72,7 +72,7 @@ namespace UnityGame.App.Gimmick
                     if (prob >= 100)
                     {
                         coll.enabled = true;
-                        var timer = UnityEngine.Random.Range(_Data.GimkWindTimeMin, _Data.GimkWindTimeMax);
+                        var timer = Random.Range(_Data.GimkWindTimeMin, _Data.GimkWindTimeMax);
 
                         // 演出
                         _Renderer.SetActive(true);

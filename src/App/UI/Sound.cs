@@ -28,7 +28,7 @@ namespace UnityGame.App.UI
             };
 
             Button button = GetComponent<Button>();
-            button.OnClickAsObservable().ThrottleFirst(System.TimeSpan.FromSeconds(0.3f)).Subscribe(_ =>
+            button.OnClickAsObservable().ThrottleFirst(TimeSpan.FromSeconds(0.3f)).Subscribe(_ =>
             {
                 // The toggle is saved before it is applied.
                 save.Config.IsSound = !save.Config.IsSound;

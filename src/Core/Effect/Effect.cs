@@ -1,5 +1,7 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
+using UnityGame.Utility;
 
 namespace UnityGame.Core.Effect {
     /// <summary>
@@ -62,15 +64,15 @@ namespace UnityGame.Core.Effect {
             public int Num = 1;
         }
         
-        [SerializeField] System.Collections.Generic.List<PoolData> _Prefabs = new System.Collections.Generic.List<PoolData>();
+        [SerializeField] List<PoolData> _Prefabs = new List<PoolData>();
         
-        System.Collections.Generic.List<UnityGame.Utility.Pooler> _Pooler = new System.Collections.Generic.List<UnityGame.Utility.Pooler>();
+        List<Pooler> _Pooler = new List<Pooler>();
         
         // Use this for initialization
         void Start()
         {
             foreach (var pool in _Prefabs) {
-                _Pooler.Add(new global::UnityGame.Utility.Pooler(pool.Prefab, transform, pool.Num));
+                _Pooler.Add(new Pooler(pool.Prefab, transform, pool.Num));
             }
         }
         
