@@ -39,8 +39,7 @@ namespace UnityGame.Core
         {
             // Includes inactive objects and the parent itself; returns the first match in
             // hierarchy order, or null.
-            Transform[] objArray = parent.GetComponentsInChildren<Transform>(true);
-            foreach(Transform obj in objArray)
+            foreach(Transform obj in parent.GetComponentsInChildren<Transform>(true))
             {
                 if (obj.name == name)
                 {

@@ -18,9 +18,8 @@ namespace UnityGame.App.Effect
 			var emission = self.emission;
 
 			var game = GameController.Instance;
-			var stream = game.StreamStatus;
 			// ゲーム起動or死亡で終了
-			stream
+			game.StreamStatus
 				.Where(s => s == GameStatus.Setup || s == GameStatus.GameOver)
 				.Subscribe(_ =>
 				{

@@ -92,8 +92,7 @@ namespace UnityGame.App.UI
 				});
 
 			// コンティニー金額
-			var c = Singleton<GameController>.Instance;
-			c.StreamContinueMoney
+			Singleton<GameController>.Instance.StreamContinueMoney
 				.Subscribe(v =>
 				{
 					_TextCost.text = string.Format(TextData.InGame(TextData.TextInGame.Continue), v, TextData.MoneyUnit);

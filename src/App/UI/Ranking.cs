@@ -44,10 +44,8 @@ namespace UnityGame.App.UI
 
 		private void Start()
 		{
-			var app = UIManager.Instance;
-
 			// ランキング処理呼び出し
-			app.Ranking.FetchTopRanker();
+			UIManager.Instance.Ranking.FetchTopRanker();
 		}
 
 		#endregion

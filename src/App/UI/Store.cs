@@ -36,8 +36,7 @@ namespace UnityGame.App.UI
 
             _Data.Characteres.ForEach(data =>
             {
-                GameObject g = Instantiate(_PrefabStoreItem, _ScrollViewContent);
-                g.GetComponent<StoreItem>().Setup(data);
+                Instantiate(_PrefabStoreItem, _ScrollViewContent).GetComponent<StoreItem>().Setup(data);
             });
 
             // サイズ調整
