@@ -38,7 +38,7 @@ namespace UnityGame.App
         {
             {
                 // SDK Partytrack
-                Partytrack.start(0, "YOUR_PARTYTRACK_APP_KEY");
+                Partytrack.start(DefineSdk.PartyTrackId, "YOUR_PARTYTRACK_APP_KEY");
             }
             {
                 // SDK Adbrix

@@ -105,7 +105,7 @@ namespace UnityGame.App
 				GameController.Instance.AddMoney( _Amount );
 				
 				var uiMoney = GameObject.FindGameObjectWithTag( Tag.Hud.Money );
-				LeanTween.rotateZ	( gameObject, -180.0f,0.5f );
+				LeanTween.rotateZ	( gameObject, -180.0f,AnimSec );
 
 
 				const	float	Duration	= 0.5f;

@@ -27,11 +27,11 @@ namespace UnityGame.App
 				}
 				else if ( 0 < transform.position.y )	// 上にくっついている場合
 				{
-					tf.AddAnchoredPositionY( -132 );
+					tf.AddAnchoredPositionY( -Ad.AdUtility.SafeAreaMarginHeader );
 				}
 				else if ( transform.position.y < 0 )	// 下にくっついている場合
 				{
-					tf.AddAnchoredPositionY( 102 );
+					tf.AddAnchoredPositionY( Ad.AdUtility.SafeAreaMarginFooter );
 				}
 			}
 
