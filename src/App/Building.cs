@@ -19,8 +19,8 @@ namespace UnityGame.App
         
         [SerializeField] bool _IsFixed; // 固定背景
         
-        System.IDisposable _StreamPosition0;
-        System.IDisposable _StreamPosition1;
+        System.IDisposable _StreamRemove;
+        System.IDisposable _StreamScroll;
         
         // Use this for initialization
         void Start()
@@ -67,7 +67,7 @@ namespace UnityGame.App
                 ?.GetComponentInChildren<IObservablePosition>()
                 .OnPosition();
             
-            _StreamPosition0 = streamPosition
+            _StreamRemove = streamPosition
                 .Where(pos => {
                     return transform.position.x - pos.x < RemoveDistance;
                 })
@@ -76,7 +76,7 @@ namespace UnityGame.App
                 });
                                 
             float? prevX = null;                                
-            _StreamPosition1 = streamPosition
+            _StreamScroll = streamPosition
                 .Subscribe(pos => {
                     if (prevX.HasValue) {
                         // 流れ量を調整
@@ -96,15 +96,15 @@ namespace UnityGame.App
         
         void DisposeStreamPosition()
         {
-            if (_StreamPosition0 != null) {
-                _StreamPosition0.Dispose();
+            if (_StreamRemove != null) {
+                _StreamRemove.Dispose();
             }
-            _StreamPosition0 = null;
+            _StreamRemove = null;
             
-            if (_StreamPosition1 != null) {
-                _StreamPosition1.Dispose();
+            if (_StreamScroll != null) {
+                _StreamScroll.Dispose();
             }
-            _StreamPosition1 = null;
+            _StreamScroll = null;
         }
         
         protected override void Activated()

@@ -26,9 +26,9 @@ namespace UnityGame.App
         {
             // Physics stays off until the first tap, so the doll does not fall while it waits at
             // the title.
-            var legs = GetComponentsInChildren<Rigidbody2D>().ToList();
+            var rigides = GetComponentsInChildren<Rigidbody2D>().ToList();
 
-            legs?.ForEach(r =>
+            rigides?.ForEach(r =>
             {
                 r.simulated = false;
             });

@@ -19,7 +19,7 @@ namespace UnityGame.App
 		ReactiveProperty<int> _StreamScore = new ReactiveProperty<int>();			
 		ReactiveProperty<int> _StreamHighScore = new ReactiveProperty<int>();			
 		ReactiveProperty<int> _StreamMoney = new ReactiveProperty<int>();			
-		ReactiveProperty<int> _StreamTotalMoeny = new ReactiveProperty<int>();
+		ReactiveProperty<int> _StreamTotalMoney = new ReactiveProperty<int>();
 		ReactiveProperty<int> _StreamContinueMoney = new ReactiveProperty<int>();
 		ReactiveProperty<int> _StreamCharacterId = new ReactiveProperty<int>();
 
@@ -50,11 +50,11 @@ namespace UnityGame.App
 			set => _StreamMoney.Value = _Protector.Mask(value);
 		}
 			
-		public IObservable<int> StreamTotalMoeny => _StreamTotalMoeny;	
+		public IObservable<int> StreamTotalMoney => _StreamTotalMoney;	
 		public int TotalMoney 
 		{ 
-			get => _Protector.Mask(_StreamTotalMoeny.Value);
-			set => _StreamTotalMoeny.Value = _Protector.Mask(value);
+			get => _Protector.Mask(_StreamTotalMoney.Value);
+			set => _StreamTotalMoney.Value = _Protector.Mask(value);
 		}
 
 		public IObservable<int> StreamContinueMoney => _StreamContinueMoney;

@@ -14,7 +14,7 @@ namespace UnityGame.App
 			if (Ad.AdUtility.IsIphoneX())
 			{
 				var scaler				= GetComponentInParent<UnityEngine.UI.CanvasScaler>();
-				float refPixcelPerThick	= scaler.referencePixelsPerUnit;
+				float refPixelsPerUnit	= scaler.referencePixelsPerUnit;
 
 
 				RectTransform tf		= GetComponent<RectTransform>();

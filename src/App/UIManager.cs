@@ -21,8 +21,8 @@ namespace UnityGame.App
         /// Result screens run in ResultStatus order: game over sets GameOver, and OnNext steps to
         /// the next member.
         /// </summary>
-        public IObservable<ResultStatus> StreamResult => _StreamStatus;
-        ReactiveProperty<ResultStatus> _StreamStatus = new ReactiveProperty<ResultStatus>();
+        public IObservable<ResultStatus> StreamResult => _StreamResult;
+        ReactiveProperty<ResultStatus> _StreamResult = new ReactiveProperty<ResultStatus>();
 
         /// <summary>インスタンス</summary>
         public new static UIManager Instance => (UIManager)PopupSystem.Instance;
@@ -30,10 +30,10 @@ namespace UnityGame.App
         void Start()
         {
             var stream = Singleton<GameController>.Instance.StreamStatus;
-            stream.Where(s => s == GameStatus.GameOver).Subscribe(_ => _StreamStatus.Value = ResultStatus.GameOver);
+            stream.Where(s => s == GameStatus.GameOver).Subscribe(_ => _StreamResult.Value = ResultStatus.GameOver);
 
             // Entering Result refreshes the player count.
-            _StreamStatus.Where(s => s == ResultStatus.Result).Subscribe(_ => _Ranking.FetchPlayerNum(true));
+            _StreamResult.Where(s => s == ResultStatus.Result).Subscribe(_ => _Ranking.FetchPlayerNum(true));
         }
 
         /// <summary>
@@ -50,7 +50,7 @@ namespace UnityGame.App
         {
             // Adds one to the enum, so member order defines the flow; every call changes the value
             // and therefore emits.
-            _StreamStatus.Value += 1;
+            _StreamResult.Value += 1;
         }
     }
 }

@@ -26,13 +26,13 @@ namespace UnityGame.Utility
 
             if (pause)
             {
-                var str = new string[3] { TextData.Push(TextData.TextPush.Text1), TextData.Push(TextData.TextPush.Text2), TextData.Push(TextData.TextPush.Text3) };
+                var texts = new string[3] { TextData.Push(TextData.TextPush.Text1), TextData.Push(TextData.TextPush.Text2), TextData.Push(TextData.TextPush.Text3) };
 
                 for (int i = 0; i < times.Length; i++)
                 {
                     // Ids are LocalNotificationNo + i, that is 1 to 3, each text paired with the
                     // time at the same index.
-                    Plugins.SendLocalNotification(times[i], LocalNotificationNo + i, Application.productName, str[i], 0);
+                    Plugins.SendLocalNotification(times[i], LocalNotificationNo + i, Application.productName, texts[i], 0);
                 }
             }
             else

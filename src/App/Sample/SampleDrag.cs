@@ -19,9 +19,9 @@ namespace UnityGame.App.Sample
 			var sorting = render.sortingOrder;
 
 			var offset = Vector3.zero;
-			var sub = GetComponent<IObservableDragStart> ();
-			if (sub != null) {
-				sub.OnDragStart ()
+			var dragStart = GetComponent<IObservableDragStart> ();
+			if (dragStart != null) {
+				dragStart.OnDragStart ()
 					.Subscribe (pos => {
 						// Storing the grab offset stops the sprite's pivot from jumping to the
 						// touch point on the first drag event.
@@ -29,9 +29,9 @@ namespace UnityGame.App.Sample
 					});
 			}
 
-			var sub1 = GetComponent<IObservableDrag> ();
-			if (sub1 != null) {
-				sub1.OnDrag ()
+			var drag = GetComponent<IObservableDrag> ();
+			if (drag != null) {
+				drag.OnDrag ()
 					.Subscribe (pos => {
 						this.transform.position = pos - offset;
 						// While dragged, the sprite is on the ignore layer and one sorting step
@@ -41,9 +41,9 @@ namespace UnityGame.App.Sample
 					});
 			}
 
-			var sub2 = GetComponent<IObservableDragEnd> ();
-			if (sub2 != null) {
-				sub2.OnDragEnd ()
+			var dragEnd = GetComponent<IObservableDragEnd> ();
+			if (dragEnd != null) {
+				dragEnd.OnDragEnd ()
 					.Subscribe (pos => {
 						Debug.Log (string.Format ("OnDragEnd {0}", this.gameObject.name));
 						// The layer and order come back one frame later, so touch handling in the
@@ -57,17 +57,17 @@ namespace UnityGame.App.Sample
 					});
 			}
 
-			var sub3 = GetComponent<IObservableTouchDown> ();
-			if (sub3 != null) {
-				sub3.OnTouchDown ()
+			var touchDown = GetComponent<IObservableTouchDown> ();
+			if (touchDown != null) {
+				touchDown.OnTouchDown ()
 					.Subscribe (pos => {
 						Debug.Log (string.Format ("OnTouchDown {0}", this.gameObject.name));
 					});
 			}
 
-			var sub4 = GetComponent<IObservableTouchUp> ();
-			if (sub4 != null) {
-				sub4.OnTouchUp ()
+			var touchUp = GetComponent<IObservableTouchUp> ();
+			if (touchUp != null) {
+				touchUp.OnTouchUp ()
 					.Subscribe (pos => {
 						Debug.Log (string.Format ("OnTouchUp {0}", this.gameObject.name));
 					});

@@ -43,7 +43,7 @@ namespace UnityGame.App.UI
 					           SetButtonVideo( _IsBonus.Value == false && Ad.AdVideo.IsLoaded);
 				           });
 			
-			game.StreamTotalMoeny
+			game.StreamTotalMoney
 				.Select(_ => game.TotalMoney)
 				.Subscribe(v => 
 				{

@@ -31,7 +31,7 @@ namespace UnityGame.App.UI
             // the call reaching _DataGame.ReviewCount opens it.
             ui.StreamResult.Where(s => s == ResultStatus.Review).Subscribe(_ =>
             {
-                var isReivew = false;
+                var isReview = false;
 
                 if (!save.IsReview)
                 {
@@ -45,11 +45,11 @@ namespace UnityGame.App.UI
 
                         save.IsReview = true;
                         SaveManager.Instance.Save();
-                        isReivew = true;
+                        isReview = true;
                     }
                 }
 
-                if (isReivew)
+                if (isReview)
                 {
                     SetPage(1);
                     OnOpen();

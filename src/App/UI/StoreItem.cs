@@ -65,13 +65,13 @@ namespace UnityGame.App.UI
 
             _BtnBg.OnClickAsObservable().ThrottleFirst(System.TimeSpan.FromSeconds(0.3f)).Where(_ => data.IsSpecial).Subscribe(_ =>
             {
-                UIManager.Instance.Show("StorePopup", new PopupParam() { ArgmentObject = data });
+                UIManager.Instance.Show("StorePopup", new PopupParam() { ArgumentObject = data });
             });
 
             // The release button opens the popup only while the total covers the cost, checked
             // again at tap time.
             _BtnRelease.OnClickAsObservable().ThrottleFirst(System.TimeSpan.FromSeconds(0.3f)).Where(_ => game.TotalMoney >= data.Cost)
-                .Subscribe(_ => UIManager.Instance.Show("StorePopup", new PopupParam() { ArgmentObject = data }));
+                .Subscribe(_ => UIManager.Instance.Show("StorePopup", new PopupParam() { ArgumentObject = data }));
 
             System.Action updateContent = () =>
             {
@@ -104,7 +104,7 @@ namespace UnityGame.App.UI
 
             // Money changes only refresh rows whose release button is visible, that is, locked
             // ones.
-            game.StreamTotalMoeny.Where(_ => _BtnRelease.gameObject.activeSelf).Subscribe(_ => updateContent());
+            game.StreamTotalMoney.Where(_ => _BtnRelease.gameObject.activeSelf).Subscribe(_ => updateContent());
 
             // Initial state before any stream emits.
             updateContent();

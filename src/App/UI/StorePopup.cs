@@ -9,7 +9,7 @@ using static UnityGame.App.DataCharacter;
 namespace UnityGame.App.UI
 {
     /// <summary>
-    /// Unlock confirmation; ArgmentObject must be a CharacterData, otherwise data is null and
+    /// Unlock confirmation; ArgumentObject must be a CharacterData, otherwise data is null and
     /// OnOpen throws.
     /// </summary>
     public class StorePopup : UIBase
@@ -35,7 +35,7 @@ namespace UnityGame.App.UI
         {
             base.OnOpen();
 
-            CharacterData data = _PopupParam.ArgmentObject as CharacterData;
+            CharacterData data = _PopupParam.ArgumentObject as CharacterData;
 
             _TextName.text = data.Name;
             // Special characters get only a close button and a fixed text in place of the price.
@@ -64,7 +64,7 @@ namespace UnityGame.App.UI
 
         public override void OnDecide()
         {
-            CharacterData data = _PopupParam.ArgmentObject as CharacterData;
+            CharacterData data = _PopupParam.ArgumentObject as CharacterData;
             GameController game = Singleton<GameController>.Instance;
             var save = SaveManager.Instance.Game;
 

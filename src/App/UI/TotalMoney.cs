@@ -16,7 +16,7 @@ namespace UnityGame.App.UI
 
             // Emissions only trigger a refresh; the amount is read from game.TotalMoney at that
             // moment.
-            game.StreamTotalMoeny.Select(_ => game.TotalMoney).Subscribe(v =>
+            game.StreamTotalMoney.Select(_ => game.TotalMoney).Subscribe(v =>
             {
                 text.text = $"{v}{TextData.MoneyUnit}";
             });

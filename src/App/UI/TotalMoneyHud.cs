@@ -17,7 +17,7 @@ namespace UnityGame.App.UI
 
             // True from the Play status until GameOver.
             var isPlaying = false;
-            game.StreamTotalMoeny.Select(_ => game.TotalMoney).Subscribe(v =>
+            game.StreamTotalMoney.Select(_ => game.TotalMoney).Subscribe(v =>
             {
                 if (isPlaying)
                 {

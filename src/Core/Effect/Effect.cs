@@ -66,20 +66,20 @@ namespace UnityGame.Core.Effect {
         
         [SerializeField] List<PoolData> _Prefabs = new List<PoolData>();
         
-        List<Pooler> _Pooler = new List<Pooler>();
+        List<Pooler> _Poolers = new List<Pooler>();
         
         // Use this for initialization
         void Start()
         {
             foreach (var pool in _Prefabs) {
-                _Pooler.Add(new Pooler(pool.Prefab, transform, pool.Num));
+                _Poolers.Add(new Pooler(pool.Prefab, transform, pool.Num));
             }
         }
         
         protected void Activate(int type, Vector3 wpos, Transform parent = null)
         {
             // type must be a valid index into _Prefabs; Activate before Start has run throws.
-            var go = _Pooler[type].Get();
+            var go = _Poolers[type].Get();
             
             go.transform.position = wpos;
             if (parent != null) {
@@ -90,7 +90,7 @@ namespace UnityGame.Core.Effect {
             // Replaces any earlier callback, so the object is freed to the pool it came from
             // exactly once per use.
             go.GetComponent<EffectBase>().EventFinished = () => {
-                _Pooler[type].Free(go);
+                _Poolers[type].Free(go);
             };
         }
     }

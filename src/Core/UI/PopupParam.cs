@@ -13,7 +13,7 @@ namespace UnityGame.Core.UI
 	/// </summary>
 	public class PopupParam
 	{
-		public object ArgmentObject
+		public object ArgumentObject
 		{
 			get;
 			set;

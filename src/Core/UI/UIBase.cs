@@ -58,14 +58,14 @@ namespace UnityGame.Core.UI
 			// 開くコンポーネント
 			_CanvasGroup = _UI.GetComponent<CanvasGroup>();
 
-			var uiCanvas = ui.GetComponent<CanvasScaler>();
-			uiCanvas = uiCanvas ? uiCanvas : ui.GetComponentInParent<CanvasScaler>();
+			var canvasScaler = ui.GetComponent<CanvasScaler>();
+			canvasScaler = canvasScaler ? canvasScaler : ui.GetComponentInParent<CanvasScaler>();
 
-			if (uiCanvas)
+			if (canvasScaler)
 			{
 				// _CanvasSize stays at zero when no CanvasScaler is found on this object or any
 				// parent.
-				_CanvasSize = uiCanvas.referenceResolution;
+				_CanvasSize = canvasScaler.referenceResolution;
 			}
 
 			// 開くときの情報を登録
