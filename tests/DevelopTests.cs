@@ -8,7 +8,7 @@ namespace Tests
     /// <summary>Scene 3 Develop, started on its own as `dotnet run --project example -- Develop` does.</summary>
     public class DevelopTests : World
     {
-        [Fact] // job 28
+        [Fact]
         public void ToolsPlayAtOnceWriteTestFiguresRunTheStageSwapTheDollAndRegisterARandomScore()
         {
             // One ranked row of score 0, so any random score of 1 to 99 ranks in.

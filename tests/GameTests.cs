@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>The Game scene's jobs, played from the start command's first scene.</summary>
+    /// <summary>What a player does in the Game scene, played from the start command's first scene.</summary>
     public class GameTests : World
     {
         [Fact]

@@ -13,7 +13,7 @@ namespace Tests
         static RectTransform Root(string screen) => GameObject.Find("Canvas/" + screen + "/Root").GetComponent<RectTransform>();
         static string Score() => Player.ScreenText().Split('\n').First(l => l.Contains("TextScore")).Trim();
 
-        [Fact] // job 25
+        [Fact]
         public void SampleUiChainsTheFadesCountsInPopup1AnswersPopup2AndPoolsTheParticle()
         {
             Player.Click("ButtonFade");
@@ -43,7 +43,7 @@ namespace Tests
             Assert.Null(GameObject.Find("SampleUI").GetComponentInChildren<ParticleSystem>());
         }
 
-        [Fact] // job 26
+        [Fact]
         public void FillScreensToggleAdsSlideInAndAnswerTheAlert()
         {
             Player.Click("ButtonSampleFill1");
@@ -76,7 +76,7 @@ namespace Tests
             Assert.Equal(0f, Root("SampleFill3").anchoredPosition.y);
         }
 
-        [Fact] // job 27
+        [Fact]
         public void SwipeSendsTheSpriteToThatEdgeAndDragCarriesTheOtherByItsGrabPoint()
         {
             var swipe = GameObject.Find("SwipeSprite").transform;

@@ -8,7 +8,7 @@ using Text = UnityEngine.UI.Text;
 
 namespace Tests
 {
-    /// <summary>The jobs that run through the services: ranking, review, reward video, store, share, notifications, ads.</summary>
+    /// <summary>What runs through the services: ranking, review, reward video, store, share, notifications, ads.</summary>
     public class ServiceTests : World
     {
         [Fact]
