@@ -16,12 +16,12 @@ namespace UnityGame.App
 		private const	float	DefaultPosY	= 2.0f;
 		private const	float	RemoveDistance = -10.0f;
 
-		new private void	Awake()
+		private void	Awake()
 		{
 			_Rigid = GetComponent<Rigidbody2D>();
 		}
 
-		new private void	Start()
+		private void	Start()
 		{
 			var stream = GameController.Instance.StreamStatus;
 
